@@ -1,0 +1,26 @@
+using Assets.Scripts.Environment.Map;
+using UnityEngine;
+
+
+namespace Assets.Scripts.Environment.Enemies
+{
+    public class BoosterPropertySetter : PropertySetter
+    {
+        private const string BOOST_FORCE = "boostForce";
+        private const string ROTATION = "rotation";
+        
+        public override void ApplyCustomProperties(ChunkObject chunkObj)
+        {
+            Booster booster = this.GetComponent<Booster>();
+            string val;
+            if (chunkObj.TryGetProperty(BOOST_FORCE, out val))
+            {
+                booster.BoostForce = float.Parse(val);
+            }
+            if (chunkObj.TryGetProperty(ROTATION, out val))
+            {
+                booster.Rotation = float.Parse(val);
+            }
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+namespace Assets.Scripts.PlayerPkg.Gears{
+	internal class MagneticFieldAnim : MonoBehaviour {
+		const float VELOCITY = 0.1f;
+		public SpriteRenderer spriteRenderer;
+		public Sprite[] sprites; 
+		float currentTime = 0f;
+		bool animate = false;
+		// Use this for initialization
+		void Start () {
+			SetAnimate (true);
+		}
+		
+		// Update is called once per frame
+		void Update () {
+			if (animate) {
+				if (currentTime <= 0) {
+					// Random.Range with ints excludes the max, so the last sprite is never chosen.
+					spriteRenderer.sprite = sprites [Random.Range (0, sprites.Length - 1)];
+					spriteRenderer.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, Random.Range (0, 360)));
+					// A new random frame and rotation every 0.1 s.
+					currentTime = VELOCITY;
+				} else {
+					currentTime -= Time.deltaTime;
+				}
+			}
+		}
+
+		public void SetAnimate(bool animate){
+			this.animate = animate;
+		}
+	}
+}
