@@ -2,9 +2,7 @@ using Assets.Scripts.GUI;
 using Assets.Scripts;
 using Assets.Scripts.PlayerPkg;
 using Assets.Scripts.Utils;
-using SimpleJSON;
 using UnityEngine.Events;
-using Assets.Scripts.Entities;
 using UnityEngine;
 using Amazon.DynamoDBv2.DataModel;
 

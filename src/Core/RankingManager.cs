@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Assets.Scripts.Core.Social;
+using Assets.Scripts.PlayerPkg;
 
 namespace Assets.Scripts.Core
 {

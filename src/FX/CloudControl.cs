@@ -1,7 +1,5 @@
 using UnityEngine;
-using Assets.Scripts.Environment.PlanetWaves;
 using Assets.Scripts.Environment.Map;
-using Assets.WavesPools.Planet.Scripts;
 using Assets.Scripts.PlayerPkg;
 
 namespace Assets.Scripts.FX

@@ -19,7 +19,7 @@ namespace Assets.Scripts.GUI
         private const float CRYSTAL_REVIVE_COST_DATAPOINT_PERCENT = 0.01f;
         private const uint MIN_COST = 1;
 
-        private Stats.PlayerMovementTypes originalMovementType;
+        private PlayerPkg.Stats.PlayerMovementTypes originalMovementType;
 
 
         private const sbyte REVIVE_WITH_ADS_INITIAL_SHIELD = 1;

@@ -1,7 +1,6 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.MainMenu;
-using Assets.Scripts.GUI.Utils;
 using Assets.Scripts.Security;
 using Assets.Scripts.Utils;
 using UnityEngine;

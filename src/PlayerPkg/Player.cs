@@ -271,9 +271,9 @@ namespace Assets.Scripts.PlayerPkg
             // calls, which refill to these maxima.
             Health.MaxHealth = new SafeSByte(GameManager.Instance.MainPlayerData.Health.GetValue());
             Shield.MaxShield = new SafeSByte(GameManager.Instance.MainPlayerData.Shield.GetValue());
-            Shield.RegenRate = (byte)GameManager.Instance.MainPlayerData.ShieldRegen.GetValue();
+            Shield.RegenRate = GameManager.Instance.MainPlayerData.ShieldRegen.GetValue();
             Propellant.MaxPropelant = (byte)GameManager.Instance.MainPlayerData.Propellant.GetValue().GetValue();
-            Propellant.RegenRate = (byte)GameManager.Instance.MainPlayerData.PropellantRegen.GetValue();
+            Propellant.RegenRate = GameManager.Instance.MainPlayerData.PropellantRegen.GetValue();
 
             // The shot cap is fixed at 5 and not read from saved data.
             Shots.MaxShots = new SafeSByte(5);

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.ProjectUtils.Scripts.Collection;
 using Assets.Scripts.PlayerPkg.Gears;
 
 namespace Assets.Scripts.PlayerPkg

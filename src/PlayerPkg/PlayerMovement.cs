@@ -415,9 +415,9 @@ namespace Assets.Scripts.PlayerPkg {
         public void SetAcceptInputs(bool accept) {
             IsAcceptingInputs = accept;
             if (accept) {
-                InputController.Instance.AddListener(this, InputController.InputType.NORMAL);
+                InputController.Instance.AddListener(this, 0);
             } else {
-                InputController.Instance.RemoveListener(this, InputController.InputType.NORMAL);
+                InputController.Instance.RemoveListener(this, 0);
             }
         }
 

@@ -1,4 +1,3 @@
-using Assets.Scripts.Core.Game;
 using Assets.Scripts.PlayerPkg.Gears;
 using Assets.Scripts.Security;
 using System;

@@ -4,7 +4,6 @@ using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.PausedMenu;
 using Assets.Scripts.PlayerPkg.Stats;
 using Assets.Scripts.Security;
-using InApp;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

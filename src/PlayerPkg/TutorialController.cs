@@ -5,7 +5,6 @@ using Assets.Scripts.GUI;
 using Assets.Scripts.GUI.PausedMenu;
 using Assets.Scripts.PlayerPkg.Stats;
 using Assets.Scripts.Utils;
-using InApp;
 using UnityEngine;
 
 namespace Assets.Scripts.PlayerPkg

@@ -17,6 +17,11 @@ namespace Assets.Scripts.Security
             this.value = value + offset;
         }
 
+        public static implicit operator SafeInt(int value)
+        {
+            return new SafeInt(value);
+        }
+
         public int GetValue()
         {
             // Truncating cast: any float error toward zero drops a unit.

@@ -35,13 +35,13 @@ namespace Assets.Scripts.Utils
             // The chance grows with the event count, e.g. 9 events give 50 and 18 events give 100.
             byte doubleDifficultyPercent = (byte)((actualEventCount * 100) / 18);
 
-            GameDifficulty higherDifficulty = GetChance(doubleDifficultyPercent) ? GameDifficulty.HIGHER_DIFFICULTY : GameDifficulty.HIGH_DIFFICULTY;
-            GameDifficulty lowDifficulty = GetChance((byte)(doubleDifficultyPercent * 2)) ? GameDifficulty.HIGH_DIFFICULTY : GameDifficulty.NO_DIFF;
+            GameDifficulty higherDifficulty = GetChance(doubleDifficultyPercent) ? GameDifficulty.HARD : GameDifficulty.MEDIUM;
+            GameDifficulty lowDifficulty = GetChance((byte)(doubleDifficultyPercent * 2)) ? GameDifficulty.MEDIUM : GameDifficulty.EASY;
 
-            // From 100 percent on, the result is INSANE_DIFFICULT or HIGHER_DIFFICULTY.
-            // INSANE_DIFFICULT comes with half the percent, e.g. 100 gives a 50% chance.
+            // From 100 percent on, the result is INSANE or HARD.
+            // INSANE comes with half the percent, e.g. 100 gives a 50% chance.
             if (doubleDifficultyPercent > 99)
-                return GetChance((byte)(doubleDifficultyPercent * 0.5f)) ? GameDifficulty.INSANE_DIFFICULT : higherDifficulty;
+                return GetChance((byte)(doubleDifficultyPercent * 0.5f)) ? GameDifficulty.INSANE : higherDifficulty;
 
             return GetChance(doubleDifficultyPercent) ? higherDifficulty : lowDifficulty;
         }

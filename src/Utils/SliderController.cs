@@ -78,14 +78,14 @@ namespace Assets.Scripts.Utils
             sliding = false;
             // Input is received only in the MENU_NORMAL state. OnDestroy removes it with the same
             // state so the controller keeps no destroyed listener.
-            InputController.Instance.AddListener(this, InputStates.MENU_NORMAL);
+            InputController.Instance.AddListener(this, 0);
             oldPosition = Vector2.zero;
             initialTime = Time.realtimeSinceStartup;
         }
 
         private void OnDestroy()
         {
-            InputController.Instance.RemoveListener(this, InputStates.MENU_NORMAL);
+            InputController.Instance.RemoveListener(this, 0);
         }
 
         // Update is called once per frame

@@ -1,5 +1,4 @@
 using Assets.Scripts.Utils;
-using DebugUtility;
 using UnityEngine;
 using Assets.Scripts.FX;
 

@@ -1,6 +1,5 @@
 using Assets.Scripts.Core;
 using Assets.Scripts.FX;
-using DebugUtility;
 using System.Collections;
 using UnityEngine;
 

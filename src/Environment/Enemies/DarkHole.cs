@@ -1,4 +1,3 @@
-using DebugUtility;
 using UnityEngine;
 
 namespace Assets.Scripts.Environment.Enemies

@@ -47,7 +47,7 @@ namespace Assets.Scripts.GUI.PausedMenu
 
 			public void Render() {
 				if (this.visible) {
-					GUI.Label(new Rect(x, y, width, height), versionInfo);
+					UnityEngine.GUI.Label(new Rect(x, y, width, height), versionInfo);
 				}
 			}
 
@@ -98,7 +98,7 @@ namespace Assets.Scripts.GUI.PausedMenu
             {
                 if(this.visible)
                 {
-                    GUI.Label(new Rect(this.x, this.y, this.width, this.height), "FPS: "+this.fps.ToString("f2"));
+                    UnityEngine.GUI.Label(new Rect(this.x, this.y, this.width, this.height), "FPS: "+this.fps.ToString("f2"));
                 }
             }
 

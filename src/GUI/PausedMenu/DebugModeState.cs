@@ -68,7 +68,7 @@ namespace Assets.Scripts.GUI.PausedMenu
             int boxY = (Screen.height >> 1) - (boxWidth >> 1);
 
             // draw box
-            GUI.Box(new Rect(boxX, boxY, boxHeight, boxWidth), "Debug Mode");
+            UnityEngine.GUI.Box(new Rect(boxX, boxY, boxHeight, boxWidth), "Debug Mode");
 
             // draw buttons
             int buttonHeight = 30;
@@ -79,7 +79,7 @@ namespace Assets.Scripts.GUI.PausedMenu
             // stack without overlap.
             int buttonY = boxY + (int)(boxWidth * 0.05f) + buttonHeight;
 
-            if (GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Movimento Teleporte"))
+            if (UnityEngine.GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Movimento Teleporte"))
             {
                 this.playerMovement.CancelMoves();
                 this.playerMovement.SetMovementType(PlayerMovementTypes.TELEPORT);
@@ -89,7 +89,7 @@ namespace Assets.Scripts.GUI.PausedMenu
             buttonX = boxX + (boxHeight >> 1) - (buttonWidth >> 1);
             buttonY = boxY + (int)(boxWidth * 0.15f) + (buttonHeight << 1);
 
-            if (GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Movimento Normal"))
+            if (UnityEngine.GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Movimento Normal"))
             {
                 this.playerMovement.CancelMoves();
                 this.playerMovement.SetMovementType(PlayerMovementTypes.SLIDING);
@@ -99,7 +99,7 @@ namespace Assets.Scripts.GUI.PausedMenu
             buttonX = boxX + (boxHeight >> 1) - (buttonWidth >> 1);
             buttonY = boxY + (int)(boxWidth * 0.25f) + buttonHeight*3;
 
-            if (GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Reinicia Save e o Jogo"))
+            if (UnityEngine.GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Reinicia Save e o Jogo"))
             {
                 // Resumes before leaving so time scale and level state are restored first.
                 this.manager.ResumeGame();
@@ -113,7 +113,7 @@ namespace Assets.Scripts.GUI.PausedMenu
             buttonX = boxX + (boxHeight >> 1) - (buttonWidth >> 1);
             buttonY = boxY + (int)(boxWidth * 0.35f) + (buttonHeight<<2);
 
-            if (GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Cancelar"))
+            if (UnityEngine.GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Cancelar"))
             {
                 this.closeMenu = true;
             }

@@ -26,9 +26,9 @@ namespace Assets.Scripts.GUI.PausedMenu
         public IMenuState OnPauseClicked()
         {
             LevelState state = LevelManager.Instance.State;
-            // Pausing is allowed only during intro, forward running or tutorial; in any other
+            // Pausing is allowed only during normal, forward or tutorial running; in any other
             // level state the click is ignored and the state stays running.
-            if (state == LevelState.INTRO
+            if (state == LevelState.RUNNING
           || state == LevelState.RUNNING_FORWARD
             || state == LevelState.RUNNING_TUTORIAL)
             {

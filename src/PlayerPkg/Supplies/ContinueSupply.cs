@@ -3,7 +3,6 @@ using Assets.Scripts.Environment.Map;
 using Assets.Scripts.Environment.Map.Chunks;
 using Assets.Scripts.PlayerPkg.Stats;
 using Assets.Scripts.Security;
-using InApp;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

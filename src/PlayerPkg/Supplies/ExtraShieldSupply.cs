@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using InApp;
 
 namespace Assets.Scripts.PlayerPkg.Supplies
 {

@@ -3,7 +3,6 @@ using Assets.Scripts.GUI;
 using Assets.Scripts.PlayerPkg;
 using Assets.Scripts.PlayerPkg.Stats;
 using Assets.Scripts.Security;
-using Assets.Scripts.SoundDto;
 using UnityEngine;
 
 namespace Assets.Scripts.Environment.Map.PowerUps {
