@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using Assets.Scripts.Core.Store;
+using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -12,8 +14,11 @@ namespace Game.Tests
 	{
 		protected readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 
+		/// <summary>A new process of the game: the Facebook session and the store it had are gone.</summary>
 		protected TestBase()
 		{
+			FB.LogOut();
+			AlroniaStore.StoreController = null;
 			UseDevice("device");
 			Environment.SetEnvironmentVariable("GAME_SERVER_FOLDER", Path.Combine(Root, "server"));
 		}

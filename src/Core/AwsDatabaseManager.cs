@@ -387,6 +387,7 @@ namespace Assets.Scripts.Core
 			this.dataSyncronizer = new DataSync.DataSync(credentials, "gamedata");
 			this.dataSyncronizer.SetConflictListener(this);
 			this.dataSyncronizer.SetRecoverListener(this);
+			credentials.IdentityChangedEvent += this.dataSyncronizer.HandleChangeIdentityId;
 		}
 
 		/// <summary>

@@ -128,7 +128,9 @@ namespace Assets.Scripts.MainMenu
 
         public void ItemSelected(RankingProfile item)
         {
-
+            RankingMenu.Instance.Close();
+            ProfileMenu.Instance.profile = item.Profile;
+            ProfileMenu.Instance.Open();
         }
 
 

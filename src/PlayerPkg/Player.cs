@@ -16,8 +16,8 @@ namespace Assets.Scripts.PlayerPkg
 {
 
     /// <summary>
-    /// Player ship for a run. One instance survives scene loads and listens to level state changes
-    /// to toggle invincibility.
+    /// Player ship for a run. One instance per level; it listens to level state changes to toggle
+    /// invincibility.
     /// </summary>
     public class Player : MonoBehaviour, ILevelStateListener
     {
@@ -187,9 +187,6 @@ namespace Assets.Scripts.PlayerPkg
 
                 //Then destroy this. This enforces our singleton pattern, meaning there can only ever be one instance of a Player.
                 Destroy(gameObject);
-
-            //Sets this to not be destroyed when reloading scene
-            DontDestroyOnLoad(gameObject);
 
             // The session stats must exist before ResetStats reads and fills their maxima.
             Shots = new PlayerSessionShots();

@@ -33,6 +33,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			destroyQueue.Clear();
 			pendingScene = null;
+			Application.loading = false;
 			quit = false;
 			Time.Reset();
 			Input.Reset();
@@ -325,7 +326,7 @@ namespace UnityEngine
 				}
 			}
 			behaviours.RemoveAll(b => b.destroyed);
-			objects.RemoveAll(o => o.destroyed);
+			objects.RemoveAll(o => o.destroyed || !o.InScene);
 			if (pendingScene != null)
 			{
 				string scene = pendingScene;
@@ -424,14 +425,14 @@ namespace UnityEngine
 			Build(() =>
 			{
 				copy = CloneTree(source, map);
-				copy.transform.localPosition = source.transform.position;
-				copy.transform.localRotation = source.transform.rotation;
-				copy.transform.localScale = source.transform.lossyScale;
 				foreach (KeyValuePair<Object, Object> pair in map.ToList())
 				{
 					if (pair.Key is Component)
 						CopyFields(pair.Key, pair.Value, pair.Key.GetType(), map);
 				}
+				copy.transform.localPosition = source.transform.position;
+				copy.transform.localRotation = source.transform.rotation;
+				copy.transform.localScale = source.transform.lossyScale;
 				copy.name = source.name + "(Clone)";
 			});
 			return map[original];
@@ -519,13 +520,16 @@ namespace UnityEngine
 			}
 			if (value is Delegate)
 				return false;
-			if (type.IsSerializable || type.GetCustomAttribute<SerializableAttribute>() != null)
+			Type actual = value.GetType();
+			if (IsEngineType(actual))
+				return true;
+			if (actual.IsSerializable && (actual.Namespace == null || !actual.Namespace.StartsWith("System")))
 			{
-				copy = Activator.CreateInstance(value.GetType(), true);
-				CopyFields(value, copy, value.GetType(), map);
+				copy = Activator.CreateInstance(actual, true);
+				CopyFields(value, copy, actual, map);
 				return true;
 			}
-			return IsEngineType(value.GetType());
+			return false;
 		}
 
 		#endregion

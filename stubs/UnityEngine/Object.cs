@@ -164,6 +164,8 @@ namespace UnityEngine
 
 		public Component AddComponent(Type componentType)
 		{
+			Component c = (Component)Activator.CreateInstance(componentType, true);
+			Attach(c);
 			foreach (RequireComponent req in componentType.GetCustomAttributes<RequireComponent>(true))
 			{
 				foreach (Type needed in req.Types)
@@ -172,8 +174,6 @@ namespace UnityEngine
 						AddComponent(needed);
 				}
 			}
-			Component c = (Component)Activator.CreateInstance(componentType, true);
-			Attach(c);
 			if (activeInHierarchy)
 				Engine.Wake(c);
 			return c;

@@ -10,10 +10,11 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float angularVelocity;
 		public float mass = 1f;
+		[NonSerialized] internal Vector2 force;
 
 		public void AddForce(Vector2 force)
 		{
-			velocity = velocity + force * (Time.fixedDeltaTime / (mass <= 0 ? 1f : mass));
+			this.force = this.force + force;
 		}
 	}
 
@@ -163,6 +164,8 @@ namespace UnityEngine
 			float dt = Time.fixedDeltaTime;
 			foreach (Rigidbody2D body in Engine.Live<Rigidbody2D>())
 			{
+				body.velocity = body.velocity + body.force * (dt / (body.mass <= 0 ? 1f : body.mass));
+				body.force = Vector2.zero;
 				body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
 				if (body.angularVelocity != 0)
 					body.transform.Rotate(Vector3.forward, body.angularVelocity * dt);

@@ -1,5 +1,0 @@
-namespace Assets.Scripts.Environment.Map.PowerUps { public abstract class PowerUpComponent : UnityEngine.MonoBehaviour { public UnityEngine.RuntimeAnimatorController[] PowerUpAnimators, FeedbackAnimators; protected virtual void InternalOnStart(){} protected virtual void InternalOnDestroy(){} public abstract UnityEngine.RuntimeAnimatorController GetPowerUpAnimator(); public abstract UnityEngine.RuntimeAnimatorController GetPowerUpFeedbackAnimator(); public abstract void OnPlayerGetPowerUp(Assets.Scripts.Environment.Map.OnFinishPowerUpInteraction c); }
- public class DataPointAttractor : UnityEngine.MonoBehaviour { public void Desactive(){} }
- public class PropellantChargePowerUp { public enum PowerUpType{NORMAL,OVERLOAD,EXTRA_UNIQUE_CHARGE} public static PowerUpType Type; }
- public class DataPointMultiplierPowerUp { public enum PowerUpType{NORMAL,DOUBLE} public static PowerUpType Type; }
- public class DataPointAttractorPowerUp { public enum PowerUpType{NORMAL,DOUBLE} public static PowerUpType Type; } }
