@@ -79,21 +79,6 @@ namespace Scenes
 			public DistanceHUD Distance;
 		}
 
-		private static Text LevelLabel(Transform parent, string name, string key)
-		{
-			Text label = Kit.Label(parent, name, key);
-			label.gameObject.AddComponent<TranslateLabel>().textToTranslate = label;
-			return label;
-		}
-
-		private static Button LevelButton(Transform parent, string name, string key, UnityAction onClick)
-		{
-			Button button = Kit.Button(parent, name, key, onClick);
-			Text caption = button.GetComponentInChildren<Text>();
-			caption.gameObject.AddComponent<TranslateLabel>().textToTranslate = caption;
-			return button;
-		}
-
 		private static GameObject[] Bars(Transform parent, string name, int count)
 		{
 			GameObject[] bars = new GameObject[count];
@@ -171,7 +156,7 @@ namespace Scenes
 
 			HudParts parts = new HudParts();
 			GameObject dataPoints = Kit.Ui("DataPoints", hud.transform);
-			LevelLabel(dataPoints.transform, "DataPointsTitle", "L0414");
+			MenuKit.Label(dataPoints.transform, "DataPointsTitle", "L0414");
 			parts.DataPoints = dataPoints.AddComponent<DataPointsHUD>();
 			parts.DataPoints.dataPointsValueText = Kit.Label(dataPoints.transform, "DataPointsValue");
 			parts.DataPoints.HudGameObject = dataPoints;
@@ -269,7 +254,7 @@ namespace Scenes
 			result.SpriteMinus = Sprites("EffectMinus", 5);
 			result.ColorPlus = new Color(0f, 1f, 0f);
 			result.ColorMinus = new Color(1f, 0f, 0f);
-			LevelButton(resultObject.transform, "EventContinue", "L0415", result.Close);
+			MenuKit.Button(resultObject.transform, "EventContinue", "L0415", result.Close);
 			resultObject.SetActive(false);
 			gui.resultPanel = result;
 		}
@@ -287,9 +272,9 @@ namespace Scenes
 			GameObject menu = Kit.Ui("PauseMenu", root.transform, typeof(MenuFacade));
 			manager.menu = menu.GetComponent<RectTransform>();
 			Kit.Animator(menu, new RuntimeAnimatorController().State("hideMenu", "Resume", 0.3f), true);
-			LevelLabel(menu.transform, "PauseTitle", "L0407");
-			LevelButton(menu.transform, "Resume", "L0408", manager.ResumeGame);
-			LevelButton(menu.transform, "Exit", "L0409", manager.ExitGame);
+			MenuKit.Label(menu.transform, "PauseTitle", "L0407");
+			MenuKit.Button(menu.transform, "Resume", "L0408", manager.ResumeGame);
+			MenuKit.Button(menu.transform, "Exit", "L0409", manager.ExitGame);
 			Button debug = Kit.Button(menu.transform, "DebugButton", "Debug", manager.DebugModeGame);
 			manager.debugModeButton = debug.GetComponent<RectTransform>();
 			debug.gameObject.SetActive(false);
@@ -326,11 +311,11 @@ namespace Scenes
 			revive.PopupAnimator = Kit.Animator(root, new RuntimeAnimatorController().State("Show").State("Hide", "CloseModal", 0.3f), true);
 			GameObject window = Kit.Ui("ReviveWindow", root.transform);
 			revive.ModalTop = window;
-			LevelLabel(window.transform, "ReviveTitle", "L0410");
+			MenuKit.Label(window.transform, "ReviveTitle", "L0410");
 			revive.CostText = Kit.Label(window.transform, "ReviveCost");
-			revive.BtnWithCrystal = LevelButton(window.transform, "ReviveCrystals", "L0411", revive.OnButtonReviveClick).gameObject.AddComponent<CanvasGroup>();
-			revive.BtnWithAds = LevelButton(window.transform, "ReviveAd", "L0412", revive.OnButtonReviveWatchingAds).gameObject.AddComponent<CanvasGroup>();
-			revive.BtnNo = LevelButton(window.transform, "ReviveNo", "L0413", revive.OnButtonCancelClick).gameObject.AddComponent<CanvasGroup>();
+			revive.BtnWithCrystal = MenuKit.Button(window.transform, "ReviveCrystals", "L0411", revive.OnButtonReviveClick).gameObject.AddComponent<CanvasGroup>();
+			revive.BtnWithAds = MenuKit.Button(window.transform, "ReviveAd", "L0412", revive.OnButtonReviveWatchingAds).gameObject.AddComponent<CanvasGroup>();
+			revive.BtnNo = MenuKit.Button(window.transform, "ReviveNo", "L0413", revive.OnButtonCancelClick).gameObject.AddComponent<CanvasGroup>();
 			window.SetActive(false);
 		}
 
@@ -352,18 +337,18 @@ namespace Scenes
 			DataPointsAnimatedDisplay points = panel.AddComponent<DataPointsAnimatedDisplay>();
 			points.Text = Kit.Label(panel.transform, "DeathPointsValue");
 			points.StartLoaded = true;
-			death.HighestScoreLabel = LevelLabel(window.transform, "NewRecord", "L0402").gameObject;
+			death.HighestScoreLabel = MenuKit.Label(window.transform, "NewRecord", "L0402").gameObject;
 
-			Button restart = LevelButton(window.transform, "Restart", "L0403", death.RestartButtonClick);
-			Button toMenu = LevelButton(window.transform, "BackToMenu", "L0404", death.BackToMenuButtonClick);
-			Button toHangar = LevelButton(window.transform, "BackToHangar", "L0368", death.BackToHangarButtonClick);
-			death.ShareScoreButton = LevelButton(window.transform, "Share", "L0405", death.ShareScore);
+			Button restart = MenuKit.Button(window.transform, "Restart", "L0403", death.RestartButtonClick);
+			Button toMenu = MenuKit.Button(window.transform, "BackToMenu", "L0404", death.BackToMenuButtonClick);
+			Button toHangar = MenuKit.Button(window.transform, "BackToHangar", "L0368", death.BackToHangarButtonClick);
+			death.ShareScoreButton = MenuKit.Button(window.transform, "Share", "L0405", death.ShareScore);
 
 			GameObject modal = Kit.Ui("RestartModal", window.transform);
 			death.RestartModal = modal.AddComponent<RestartModal>();
 			death.RestartModal.BtnsToDisable = new[] { restart.gameObject, toMenu.gameObject, toHangar.gameObject };
-			LevelLabel(modal.transform, "RestartHint", "L0406");
-			LevelButton(modal.transform, "RestartConfirm", "L0403", death.RestartButtonClick);
+			MenuKit.Label(modal.transform, "RestartHint", "L0406");
+			MenuKit.Button(modal.transform, "RestartConfirm", "L0403", death.RestartButtonClick);
 			modal.SetActive(false);
 			window.SetActive(false);
 		}

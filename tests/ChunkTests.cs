@@ -31,12 +31,7 @@ namespace Game.Tests
 
 		private static void Play(bool tutorialDone = true)
 		{
-			GameScenes.Register();
-			Host.Start("intro_scene");
-			Host.RunFrames(2);
-			GameManager.Instance.MainPlayerData.HasMadeTutorial = tutorialDone;
-			GameManager.Instance.Play();
-			Host.RunSeconds(1f);
+			StartRun(data => data.HasMadeTutorial = tutorialDone, emptyChunks: false);
 		}
 
 		private static List<Transform> Chunks()

@@ -14,7 +14,7 @@ namespace Game.Tests
 {
 	public class LanguageTests : MenuTestBase
 	{
-		private static readonly string Root = FindRoot(AppContext.BaseDirectory);
+		private static readonly string ProjectRoot = FindRoot(AppContext.BaseDirectory);
 
 		private static string FindRoot(string dir)
 		{
@@ -31,7 +31,7 @@ namespace Game.Tests
 
 		private static string FileText(string file, string key)
 		{
-			return Parse(File.ReadAllText(Path.Combine(Root, "Resources", "Lang", file)))[key];
+			return Parse(File.ReadAllText(Path.Combine(ProjectRoot, "Resources", "Lang", file)))[key];
 		}
 
 		/// <summary>A start of the game up to the translated touch prompt.</summary>
@@ -99,13 +99,13 @@ namespace Game.Tests
 		public void EveryKeyInTheCodeAndTheScenesIsInTheThreeLanguageFiles()
 		{
 			IEnumerable<string> keys = new[] { "src", "scenes" }
-				.SelectMany(folder => Directory.GetFiles(Path.Combine(Root, folder), "*.cs", SearchOption.AllDirectories))
+				.SelectMany(folder => Directory.GetFiles(Path.Combine(ProjectRoot, folder), "*.cs", SearchOption.AllDirectories))
 				.SelectMany(file => Regex.Matches(File.ReadAllText(file), "\"(L\\d{4})\"").Select(m => m.Groups[1].Value))
 				.Distinct().ToList();
 			Assert.NotEmpty(keys);
 			foreach (string file in new[] { "pt-br", "en-us", "es-es" })
 			{
-				Dictionary<string, string> texts = Parse(File.ReadAllText(Path.Combine(Root, "Resources", "Lang", file)));
+				Dictionary<string, string> texts = Parse(File.ReadAllText(Path.Combine(ProjectRoot, "Resources", "Lang", file)));
 				Assert.Empty(keys.Except(texts.Keys));
 			}
 		}

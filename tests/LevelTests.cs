@@ -46,18 +46,7 @@ namespace Game.Tests
 		/// <summary>Starts the game, sets the saved profile (tutorial done unless it says otherwise) and plays.</summary>
 		private static PlayerData Play(Action<PlayerData> profile = null)
 		{
-			GameScenes.Register();
-			Host.Start("intro_scene");
-			Host.RunFrames(2);
-			PlayerData data = GameManager.Instance.MainPlayerData;
-			data.HasMadeTutorial = true;
-			profile?.Invoke(data);
-			GameManager.Instance.Play();
-			for (int i = 0; i < 100 && ChunkLoader.Instance == null; i++)
-				Host.RunFrames(1);
-			ChunkLoader.Instance.RenderEmptyChunks = true;
-			Host.RunFrames(2);
-			return data;
+			return StartRun(profile);
 		}
 
 		/// <summary>The ship runs into a planet.</summary>

@@ -33,16 +33,12 @@ namespace Game.Tests
 		/// <summary>From the intro into a run, with the power-up gear (by id) and the supply chosen in the hangar.</summary>
 		private static void Play(byte powerUpGear = byte.MaxValue, SupplyType? supply = null)
 		{
-			GameScenes.Register();
-			Host.Start("intro_scene");
-			Host.RunFrames(2);
-			PlayerData data = GameManager.Instance.MainPlayerData;
-			data.HasMadeTutorial = true;
-			data.EquippedGears[GearType.POWERUP] = powerUpGear;
-			if (supply != null)
-				data.EquippedSupplies[(int)supply] = true;
-			GameManager.Instance.Play();
-			Host.RunSeconds(1f);
+			StartRun(data =>
+			{
+				data.EquippedGears[GearType.POWERUP] = powerUpGear;
+				if (supply != null)
+					data.EquippedSupplies[(int)supply] = true;
+			});
 		}
 
 		private static Player Ship

@@ -18,28 +18,11 @@ namespace Game.Tests
 	/// <summary>The ship in main_scene: moving, firing, its stats gears and the supplies it starts with.</summary>
 	public class ShipTests : TestBase
 	{
-		/// <summary>From the splash to a running level, as Play does it, with the player data set up first.
-		/// The level renders only empty chunks, so nothing of the map gets in the way.</summary>
+		/// <summary>A running level with the player data set up first.</summary>
 		private static Player StartRun(Action<PlayerData> setup = null)
 		{
-			GameScenes.Register();
-			Host.Start("intro_scene");
-			Host.RunSeconds(1);
-			PlayerData data = GameManager.Instance.MainPlayerData;
-			data.HasMadeTutorial = data.HasMadeTutorialJourney = true;
-			setup?.Invoke(data);
-			GameManager.Instance.Play();
-			RunUntil(() => ChunkLoader.Instance != null);
-			ChunkLoader.Instance.RenderEmptyChunks = true;
-			RunUntil(() => LevelManager.Instance.State == LevelState.STARTING);
-			RunUntil(() => LevelManager.Instance.State != LevelState.STARTING);
+			TestBase.StartRun(setup);
 			return Player.Instance;
-		}
-
-		private static void RunUntil(Func<bool> done)
-		{
-			for (int i = 0; i < 500 && !done(); i++)
-				Host.RunFrames(1);
 		}
 
 		private static Vector2 OnScreen(Vector3 world)

@@ -1,6 +1,10 @@
 using System;
 using System.IO;
+using Assets.Scripts.Core;
 using Assets.Scripts.Core.Store;
+using Assets.Scripts.Environment.Map.Chunks;
+using Assets.Scripts.PlayerPkg;
+using Scenes;
 using Facebook.Unity;
 using UnityEngine;
 using Xunit;
@@ -26,6 +30,33 @@ namespace Game.Tests
 		protected void UseDevice(string name)
 		{
 			Environment.SetEnvironmentVariable("GAME_DEVICE_FOLDER", Path.Combine(Root, name));
+		}
+
+		/// <summary>
+		/// From the intro into a run, as Play does it, with the saved profile set up first (tutorial done
+		/// unless it says otherwise). With emptyChunks only the empty chunks render (as in the tutorial), so
+		/// nothing of the map gets in the way of the test's own objects.
+		/// </summary>
+		internal static PlayerData StartRun(Action<PlayerData> profile = null, bool emptyChunks = true)
+		{
+			GameScenes.Register();
+			Host.Start("intro_scene");
+			Host.RunFrames(2);
+			PlayerData data = GameManager.Instance.MainPlayerData;
+			data.HasMadeTutorial = true;
+			profile?.Invoke(data);
+			GameManager.Instance.Play();
+			RunUntil(() => ChunkLoader.Instance != null);
+			if (emptyChunks)
+				ChunkLoader.Instance.RenderEmptyChunks = true;
+			Host.RunSeconds(1f);
+			return data;
+		}
+
+		internal static void RunUntil(Func<bool> done)
+		{
+			for (int i = 0; i < 500 && !done(); i++)
+				Host.RunFrames(1);
 		}
 
 		public void Dispose()

@@ -32,7 +32,7 @@ namespace Assets.Scripts.Environment.Map
 		public LevelState State { get; private set; }
 
 		/// <summary>
-		/// While set, the distance passes without events.
+		/// While set, the distance passes without events (tutorial, insane ticket).
 		/// </summary>
 		public bool IgnoreEvents { get; set; }
 
@@ -157,15 +157,19 @@ namespace Assets.Scripts.Environment.Map
 
 		void FixedUpdate()
 		{
-			if (State != LevelState.RUNNING || Player.Instance.GetComponent<PlayerMovement>().TraveledDistance.GetValue() < nextEventDistance)
+			float traveled = Player.Instance.GetComponent<PlayerMovement>().TraveledDistance.GetValue();
+			if (IgnoreEvents)
+			{
+				// The distance passes without events: the next one is a whole interval after they resume.
+				nextEventDistance = traveled + EventDistance;
+				return;
+			}
+			if (State != LevelState.RUNNING || traveled < nextEventDistance)
 				return;
 
 			nextEventDistance += EventDistance;
-			if (!IgnoreEvents)
-			{
-				SetState(LevelState.SHOWING_EVENT);
-				EventGUI.Instance.Show(EventManager.Instance.GetRandomEvent(), OnEventComplete);
-			}
+			SetState(LevelState.SHOWING_EVENT);
+			EventGUI.Instance.Show(EventManager.Instance.GetRandomEvent(), OnEventComplete);
 		}
 
 		private void OnEventComplete(Environment.Event.EventOption option)
