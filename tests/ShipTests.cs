@@ -262,7 +262,8 @@ namespace Game.Tests
 			Host.RunSeconds(12.5f);
 
 			Assert.Null(ship.GetComponentInChildren<InsaneTicketSupply>());
-			Assert.NotEqual(LevelState.RUNNING_FORWARD, LevelManager.Instance.State);
+			Assert.True(ship.GetComponent<PlayerMovement>().TraveledDistance.GetValue() > LevelManager.Instance.EventDistance);
+			Assert.Equal(LevelState.RUNNING, LevelManager.Instance.State);
 			Assert.False(LevelManager.Instance.IgnoreEvents);
 		}
 	}
