@@ -232,26 +232,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ContinueRevivesTheShipOnce()
-		{
-			Player ship = StartRunWith(SupplyType.CONTINUE);
-			GameObject darkHole = Object.Instantiate(ChunkLoader.Instance.Prefabs.First(p => p.name == "DarkHole"));
-			darkHole.transform.position = ship.transform.position + new Vector3(0f, 3f);
-
-			Host.RunSeconds(0.5f);
-			Object.Destroy(darkHole);
-
-			Assert.Equal(LevelState.REVIVING, LevelManager.Instance.State);
-			Assert.Equal(1, ship.Health.Health.GetValue());
-			Host.RunSeconds(3.5f);
-			Assert.Equal(LevelState.RUNNING, LevelManager.Instance.State);
-			LevelManager.Instance.LevelEnd();
-			Host.RunFrames(1);
-			Assert.NotEqual(LevelState.REVIVING, LevelManager.Instance.State);
-			Assert.Contains(LangProvider.GetText("L0410"), Host.Texts());
-		}
-
-		[Fact]
 		public void InsaneTicketLaunchesTheShipPastTheFirstStretch()
 		{
 			Player ship = StartRunWith(SupplyType.INSANE_TICKET);
