@@ -11,13 +11,12 @@ namespace Scenes
 	{
 		/// <summary>
 		/// The splash: the persistent managers first, in the order their Awakes need (GameManager picks the language,
-		/// the cloud comes before the Facebook login that uses it), then the fading logo and the touch prompt.
+		/// the cloud and the panels come before the Facebook login that uses them), then the fading logo and the touch prompt.
 		/// </summary>
 		static partial void BuildIntroScene()
 		{
 			Kit.Obj("GameManager", null, typeof(GameManager));
 			Kit.Obj("AwsCloudManager", null, typeof(AwsCloudManager));
-			Kit.Obj("FacebookSocialNetwork", null, typeof(FacebookSocialNetwork));
 			Kit.Obj("InputController", null, typeof(InputController));
 
 			MusicManager music = Kit.Obj("MusicManager", null, typeof(MusicManager)).GetComponent<MusicManager>();
@@ -30,10 +29,14 @@ namespace Scenes
 			Animator fadeAnimator = Kit.Animator(fade, new RuntimeAnimatorController().State("CameraHideTransition", "OnFinished", 0.5f), true);
 			fade.AddComponent<CameraBlackScreenTransition>().animator = fadeAnimator;
 
+			// The back key's quit question and the prompts of a silent Facebook login need the panels.
+			Canvas = Kit.Ui("IntroCanvas").transform;
+			BuildPanels(Canvas);
+			Kit.Obj("FacebookSocialNetwork", null, typeof(FacebookSocialNetwork));
+
 			BuildFactories();
 			BuildEventManager();
 
-			Canvas = Kit.Ui("IntroCanvas").transform;
 			IntroManager intro = Kit.Obj("IntroManager", Canvas, typeof(IntroManager)).GetComponent<IntroManager>();
 			intro.IntroAudio = Kit.Clip("intro", 12f);
 			intro.BackgroundImage = Kit.Ui("IntroBackground", Canvas).AddComponent<Image>();
@@ -42,9 +45,6 @@ namespace Scenes
 			intro.LogoImage.color = new Color(1f, 1f, 1f, 0f);
 			intro.TouchAgainText = Kit.Label(Canvas, "TouchAgainText", "L0366");
 			intro.TouchAgainText.gameObject.SetActive(false);
-
-			// The back key's quit question needs a modal panel here too.
-			BuildPanels(Canvas);
 		}
 	}
 }
