@@ -20,10 +20,9 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Devices started at intro_scene on one server that knows the Facebook account 1001; the
-	/// Facebook session and the store, which live on in the process, are closed after each test.
+	/// Devices started at intro_scene on one server that knows the Facebook account 1001.
 	/// </summary>
-	public abstract class CloudTestBase : TestBase, IDisposable
+	public abstract class CloudTestBase : TestBase
 	{
 		protected CloudTestBase()
 		{
@@ -31,15 +30,6 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT", "1001");
 			File.WriteAllText(Path.Combine(HostFolders.Server, "facebook-accounts.json"),
 				"[{\"id\":\"1001\",\"first_name\":\"Ana\",\"last_name\":\"Lima\",\"friends\":[]}]");
-		}
-
-		public new void Dispose()
-		{
-			// The game saves profiles on pool threads without waiting: let them land before the folders go.
-			Func<string, int> count = text => Host.Log.ToArray().Count(line => line.Contains(text));
-			WaitFor(() => ThreadPool.PendingWorkItemCount == 0 && count("Salvando perfil") == count("Perfil salvo") + count("Falha ao salvar"));
-			Environment.SetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT", null);
-			base.Dispose();
 		}
 
 		internal static GameManager Game
@@ -78,13 +68,6 @@ namespace Game.Tests
 			call(value => answer.TrySetResult(value));
 			Assert.True(answer.Task.Wait(5000), "no answer");
 			return answer.Task.Result;
-		}
-
-		protected static void WaitFor(Func<bool> condition)
-		{
-			for (int i = 0; i < 500 && !condition(); i++)
-				Thread.Sleep(10);
-			Assert.True(condition());
 		}
 
 		/// <summary>The lines logged while the action runs (the log keeps the lines of earlier tests).</summary>

@@ -98,19 +98,10 @@ namespace Game.Tests
 		/// <summary>Runs the test signed in to Facebook as Ana, whose friend Bia plays too.</summary>
 		private static void WithFacebook(Action test)
 		{
-			FB.LogOut();
 			File.WriteAllText(Path.Combine(HostFolders.Server, "facebook-accounts.json"),
 				"[{\"id\":\"1001\",\"first_name\":\"Ana\",\"last_name\":\"Lima\",\"friends\":[\"1002\"]},{\"id\":\"1002\",\"first_name\":\"Bia\",\"last_name\":\"Reis\"}]");
 			Environment.SetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT", "1001");
-			try
-			{
-				test();
-			}
-			finally
-			{
-				FB.LogOut();
-				Environment.SetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT", null);
-			}
+			test();
 		}
 
 		[Fact]

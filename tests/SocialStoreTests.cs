@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Social;
 using Assets.Scripts.Core.Store;
@@ -61,14 +62,15 @@ namespace Game.Tests
 		public void InviteAndShareRunOnlyWhenLoggedIn()
 		{
 			StartDevice();
-			Action inviteAndShare = () =>
+			// Only the Facebook lines: the login's profile save logs from a pool thread meanwhile.
+			Func<string[]> inviteAndShare = () => LogOf(() =>
 			{
 				Game.SendInvite();
 				Game.ShareScore();
-			};
-			Assert.Empty(LogOf(inviteAndShare));
+			}).Where(line => line.Contains("Facebook")).ToArray();
+			Assert.Empty(inviteAndShare());
 			Game.LoginFacebook();
-			Assert.Equal(new[] { "Convite do Facebook efetuado com sucesso!", "Compartilhamento do score no Facebook efetuado com sucesso!" }, LogOf(inviteAndShare));
+			Assert.Equal(new[] { "Convite do Facebook efetuado com sucesso!", "Compartilhamento do score no Facebook efetuado com sucesso!" }, inviteAndShare());
 		}
 
 		[Fact]

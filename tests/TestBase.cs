@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Store;
 using Assets.Scripts.Environment.Map.Chunks;
@@ -13,7 +15,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Each test runs on its own device and server folders, removed afterwards.</summary>
+	/// <summary>Each test runs on its own device and server folders, removed afterwards once the profile saves have landed.</summary>
 	public abstract class TestBase : IDisposable
 	{
 		protected readonly string Root = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -59,9 +61,25 @@ namespace Game.Tests
 				Host.RunFrames(1);
 		}
 
+		protected static void WaitFor(Func<bool> condition)
+		{
+			for (int i = 0; i < 500 && !condition(); i++)
+				Thread.Sleep(10);
+			Assert.True(condition());
+		}
+
+		private static int Logged(string text)
+		{
+			lock (Debug.Lines)
+				return Debug.Lines.Count(line => line != null && line.Contains(text));
+		}
+
 		public void Dispose()
 		{
+			// The game saves profiles on pool threads without waiting: let them land before the folders go.
+			WaitFor(() => ThreadPool.PendingWorkItemCount == 0 && Logged("Salvando perfil") == Logged("Perfil salvo") + Logged("Falha ao salvar"));
 			Host.Build(() => { });
+			Environment.SetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT", null);
 			Environment.SetEnvironmentVariable("GAME_DEVICE_FOLDER", null);
 			Environment.SetEnvironmentVariable("GAME_SERVER_FOLDER", null);
 			if (Directory.Exists(Root))

@@ -15,7 +15,7 @@ namespace UnityEngine
 		private static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		private static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		private static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
-		private static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
 		private static List<Behaviour> pendingWake;
 		private static int buildDepth;
 
@@ -136,7 +136,7 @@ namespace UnityEngine
 
 		private static MethodInfo FindMethod(Type type, string name)
 		{
-			string key = type.FullName + "." + name;
+			(Type, string) key = (type, name);
 			if (methodCache.TryGetValue(key, out MethodInfo found))
 				return found;
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
