@@ -171,6 +171,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALoginThatSwitchesIdentitySavesTheProfileUnderTheAccountsIdentity()
+		{
+			StartDevice();
+			Game.MainPlayerData.HighestDataPoints = new SafeUInt(300);
+			Game.LoginFacebook();
+			Cloud.GetRanking().Save();
+			Game.LogoutFacebook();
+			string account = Cloud.GetCredentials().GetIdentityId();
+			StartDevice("device2");
+			Game.MainPlayerData.Nickname = "Davi";
+			Game.MainPlayerData.HighestDataPoints = new SafeUInt(500);
+			Game.LoginFacebook();
+			Cloud.GetRanking().Save();
+
+			List<AlroniaUser> top = Await<List<AlroniaUser>>(back => Cloud.GetRanking().LoadGlobalRanking((users, error) => back(users)));
+			AlroniaUser player = Assert.Single(top, user => user.FacebookID == "1001");
+			Assert.Equal(account, player.User);
+			Assert.Equal("davi", player.FirstName);
+		}
+
+		[Fact]
 		public void ANicknameSavedByAnotherPlayerIsTakenInAnyCase()
 		{
 			StartDevice("device2");

@@ -150,6 +150,7 @@ namespace Assets.Scripts.Core
 						// Cloud login happens before the profile merge, so the merge saves under
 						// the authenticated identity.
 						AwsCloudManager.Instance.GetAuthenticator().Login(result.CognitoKey, result.Token);
+						currentUser.User = AwsCloudManager.Instance.GetCredentials().GetIdentityId();
 						
 						LoadSocialProfileAndMerge();
 
