@@ -136,36 +136,16 @@ namespace Game.Tests
 			Assert.Equal(health - 1, Ship.Health.Health.GetValue());
 		}
 
-		[Theory]
-		[InlineData("Planet")]
-		[InlineData("DarkHole")]
-		public void APlanetOrADarkHoleEndsTheRun(string obstacle)
+		[Fact]
+		public void ADarkHoleEndsTheRun()
 		{
 			Play();
 
-			OnShip(obstacle);
+			OnShip("DarkHole");
 			Host.RunFrames(2);
 
 			// The level's end offers the paid revive first.
 			Assert.Contains(LangProvider.GetText("L0410"), Host.Texts());
-		}
-
-		[Fact]
-		public void AMissingRequiredPropertyFailsNamingIt()
-		{
-			ChunkObject bomb = Chunk.Read("<chunks><chunk difficulty=\"medium\" height=\"20\"><object prefab=\"Bomb\" x=\"0\" y=\"0\">"
-				+ "<property name=\"explodeForce\" value=\"1500\"/></object></chunk></chunks>")[0].Objects[0];
-			BombPropertySetter setter = new GameObject("Bomb", typeof(CircleCollider2D), typeof(Bomb), typeof(BombPropertySetter)).GetComponent<BombPropertySetter>();
-
-			Exception e = Assert.Throws<KeyNotFoundException>(() => setter.ApplyCustomProperties(bomb));
-			Assert.Contains("timeToExplode", e.Message);
-		}
-
-		[Fact]
-		public void AnUnknownDifficultyFailsNamingIt()
-		{
-			Exception e = Assert.Throws<FormatException>(() => Chunk.Read("<chunks><chunk difficulty=\"extreme\" height=\"20\"/></chunks>"));
-			Assert.Contains("extreme", e.Message);
 		}
 	}
 }

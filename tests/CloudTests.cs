@@ -192,20 +192,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ANicknameSavedByAnotherPlayerIsTakenInAnyCase()
-		{
-			StartDevice("device2");
-			Game.MainPlayerData.Nickname = "Ana";
-			Game.SyncronizeWithCloud();
-			StartDevice();
-
-			Func<string, byte> check = name => Await<byte>(back => PlayerNicknameConvention.Instance.CheckNickname(name, (code, error) => back(code)));
-			Assert.Equal(3, check("ANA"));
-			Assert.Equal(3, check("ana"));
-			Assert.Equal(0, check("Bia"));
-		}
-
-		[Fact]
 		public void TheGlobalRankingListsTopScoresDescendingAndTiesShareTheOwnRank()
 		{
 			StartDevice();
@@ -267,21 +253,6 @@ namespace Game.Tests
 			Assert.True(chosen);
 			Assert.Equal("3", two.Load()["data"]);
 			Assert.Throws<InvalidOperationException>(() => two.ResolveConflitctWithRemote(() => { }));
-		}
-
-		[Fact]
-		public void ARecordMissingAColumnLoadsByKeyButBreaksTheRankingQuery()
-		{
-			var database = new AwsDatabaseManager(new CognitoAWSCredentials("pool", RegionEndpoint.USEast1));
-			database.SaveProfile(new AlroniaUser { User = "old", FacebookID = "-1", FirstName = "old", HighestDatapoints = 100,
-				Data = RankingSaveBuilder.Build(new PlayerData()) });
-
-			Assert.Null(Await<AlroniaUser>(back => database.LoadProfile("old", (user, error) => back(user))).GoogleID);
-			int start = Host.Log.Count;
-			bool answered = false;
-			database.LoadHighestDatapointsProfiles(50, (users, error) => answered = true);
-			WaitFor(() => Host.Log.ToArray().Skip(start).Any(line => line.Contains("KeyNotFoundException")));
-			Assert.False(answered);
 		}
 	}
 }

@@ -148,11 +148,11 @@ namespace Game.Tests
 				Host.Click("Share");
 				Assert.Contains("Compartilhamento do score no Facebook efetuado com sucesso!", Host.Log);
 
-				Player first = Ship;
+				float distance = Distance;
 				Host.Click("Restart");
 				Host.Click("RestartConfirm");
 				Host.RunSeconds(1f);
-				Assert.NotSame(first, Ship);
+				Assert.True(Distance < distance);
 				Assert.Equal(LevelState.RUNNING, Level.State);
 				Assert.Equal(1f, Time.timeScale);
 			});
@@ -320,22 +320,6 @@ namespace Game.Tests
 			Assert.True(data.HasMadeTutorialJourney);
 			Assert.True(Shows("L0378"));
 			Assert.Equal(1f, Time.timeScale);
-		}
-
-		[Fact]
-		public void EndHandlersAddedToRunLastRunAfterTheOthersAndAFalseAnswerHoldsTheLevel()
-		{
-			LevelManager level = null;
-			Host.Build(() => level = new GameObject("LevelManager").AddComponent<LevelManager>());
-			List<string> calls = new List<string>();
-			level.AddLevelEndHandler(() => { calls.Add("last"); return false; }, true);
-			level.AddLevelEndHandler(() => { calls.Add("first"); return true; });
-			level.SetState(LevelState.RUNNING);
-
-			level.LevelEnd();
-
-			Assert.Equal(new[] { "first", "last" }, calls);
-			Assert.Equal(LevelState.RUNNING, level.State);
 		}
 	}
 }

@@ -6,7 +6,6 @@ using Assets.Scripts.GUI;
 using Assets.Scripts.PlayerPkg;
 using Assets.Scripts.PlayerPkg.Gears;
 using Assets.Scripts.PlayerPkg.Stats;
-using Assets.Scripts.PlayerPkg.Supplies;
 using Assets.Scripts.Security;
 using Scenes;
 using UnityEngine;
@@ -30,15 +29,10 @@ namespace Game.Tests
 			DataPointMultiplierPowerUp.Multiplier = 1;
 		}
 
-		/// <summary>From the intro into a run, with the power-up gear (by id) and the supply chosen in the hangar.</summary>
-		private static void Play(byte powerUpGear = byte.MaxValue, SupplyType? supply = null)
+		/// <summary>From the intro into a run, with the power-up gear (by id) chosen in the hangar.</summary>
+		private static void Play(byte powerUpGear = byte.MaxValue)
 		{
-			StartRun(data =>
-			{
-				data.EquippedGears[GearType.POWERUP] = powerUpGear;
-				if (supply != null)
-					data.EquippedSupplies[(int)supply] = true;
-			});
+			StartRun(data => data.EquippedGears[GearType.POWERUP] = powerUpGear);
 		}
 
 		private static Player Ship
@@ -156,20 +150,6 @@ namespace Game.Tests
 			far = Spawn("DataPoint", 8f);
 			Host.RunFrames(10);
 			Assert.False(far);
-		}
-
-		[Fact]
-		public void InsaneTicketPullsTheDataPointsOnTheWayUntilTheBoostEnds()
-		{
-			Play(supply: SupplyType.INSANE_TICKET);
-			uint points = Points;
-			GameObject point = Spawn("DataPoint", 4f, 2f);
-			Host.RunFrames(10);
-			Assert.False(point);
-			Assert.Equal(points + 10, Points);
-
-			Host.RunSeconds(13f);
-			Assert.Null(Ship.GetComponentInChildren<DataPointAttractor>());
 		}
 
 		[Fact]

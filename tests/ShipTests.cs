@@ -242,6 +242,7 @@ namespace Game.Tests
 			Host.RunSeconds(12.5f);
 
 			Assert.Null(ship.GetComponentInChildren<InsaneTicketSupply>());
+			Assert.Null(ship.GetComponentInChildren<DataPointAttractor>());
 			Assert.True(ship.GetComponent<PlayerMovement>().TraveledDistance.GetValue() > LevelManager.Instance.EventDistance);
 			Assert.Equal(LevelState.RUNNING, LevelManager.Instance.State);
 			Assert.False(LevelManager.Instance.IgnoreEvents);

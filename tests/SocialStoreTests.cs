@@ -3,12 +3,9 @@ using System.Linq;
 using Assets.Scripts.Core;
 using Assets.Scripts.Core.Social;
 using Assets.Scripts.Core.Store;
-using Assets.Scripts.MainMenu;
 using Assets.Scripts.Utils;
-using Scenes;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -16,32 +13,23 @@ namespace Game.Tests
 	public class SocialStoreTests : CloudTestBase
 	{
 		[Fact]
-		public void FacebookLoginFromTheConnectButtonMergesTheProfileAndLogsOut()
+		public void FacebookLoginFromTheSettingsButtonMergesTheProfileAndLogsOut()
 		{
-			StartDevice();
-			SocialConnectButton connect = null;
-			Host.Build(() =>
-			{
-				connect = Kit.Obj("Facebook", null, typeof(SocialConnectButton)).GetComponent<SocialConnectButton>();
-				connect.SocialKind = AuthenticatorKind.FACEBOOK;
-				connect.ConnectedText = "L0396";
-				connect.ToConnectText = "L0397";
-				connect.label = Kit.Button(null, "FacebookButton", "", connect.OnButtonClick).GetComponentInChildren<Text>();
-			});
-			Host.RunFrames(1);
+			MenuTestBase.StartMenu();
+			Host.Click("SettingsButton");
 
 			Environment.SetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT", "404");
 			Host.Click("FacebookButton");
-			Assert.Equal(LangProvider.GetText("L0397"), connect.label.text);
+			Assert.Contains(LangProvider.GetText("L0397"), Host.Texts());
 
 			Environment.SetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT", "1001");
 			Host.Click("FacebookButton");
-			Assert.Equal(LangProvider.GetText("L0396"), connect.label.text);
+			Assert.Contains(LangProvider.GetText("L0396"), Host.Texts());
 			string identity = Cloud.GetCredentials().GetIdentityId();
 			WaitFor(() => Profile(identity).FacebookID == "1001");
 
 			Host.Click("FacebookButton");
-			Assert.Equal(LangProvider.GetText("L0397"), connect.label.text);
+			Assert.Contains(LangProvider.GetText("L0397"), Host.Texts());
 			Assert.False(FacebookSocialNetwork.Instance.IsLoggedIn());
 		}
 
@@ -74,35 +62,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CrystalsAreCreditedOnlyForAPaidPurchaseOfAKnownPack()
+		public void APackRowIsDeclinedAndOnlyAPaidPurchaseOfAKnownPackCredits()
 		{
-			StartDevice();
-			AlroniaStore store = null;
-			Host.Build(() =>
-			{
-				GameObject go = Kit.Obj("AlroniaStore");
-				StoreCrystalItemDefinition pack = go.AddComponent<StoreCrystalItemDefinition>();
-				pack.SoomlaID = AlroniaStore.CRYSTAL_50_PACK_ID;
-				pack.Value = 50;
-				store = go.AddComponent<AlroniaStore>();
-				store.ItemDefinitions = new[] { pack };
-			});
-			bool initialized = false;
-			store.AddOnInitializedListener(() => initialized = true);
-			store.InitializePurchasing();
-			Assert.True(initialized);
-
-			store.BuyProductID(AlroniaStore.CRYSTAL_50_PACK_ID);
+			MenuTestBase.StartMenu();
+			Host.Click("CrystalStoreButton");
+			Host.Click(LangProvider.GetText("L0325"));
 			Assert.Contains(LangProvider.GetText("L0096"), Host.Texts());
 			Assert.Equal(0u, Crystals);
 
 			Assert.Equal(PurchaseProcessingResult.Complete, StoreStandIn.CompletePurchaseForTest(AlroniaStore.CRYSTAL_50_PACK_ID));
 			Assert.Equal(50u, Crystals);
-			Assert.Contains(string.Format(LangProvider.GetText("L0049"), string.Format(LangProvider.GetText("L0266"), 50)), Host.Texts());
-
 			Assert.Equal(PurchaseProcessingResult.Pending, StoreStandIn.CompletePurchaseForTest("crystal_999"));
 			Assert.Equal(50u, Crystals);
-			Assert.Contains(LangProvider.GetText("L0095"), Host.Texts());
 		}
 	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Assets.Scripts.PlayerPkg
 {
     /// <summary>
-    /// Main-menu counterpart to Player. Unlike Player, it is not kept across scene loads.
+    /// Main-menu counterpart to Player. Like Player, it is not kept across scene loads.
     /// </summary>
     class PlayerMainMenu : MonoBehaviour
     {

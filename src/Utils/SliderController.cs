@@ -76,8 +76,8 @@ namespace Assets.Scripts.Utils
         void Start()
         {
             sliding = false;
-            // Input is received only in the MENU_NORMAL state. OnDestroy removes it with the same
-            // state so the controller keeps no destroyed listener.
+            // Input is received from the first finger. OnDestroy removes it with the same finger
+            // so the controller keeps no destroyed listener.
             InputController.Instance.AddListener(this, 0);
             oldPosition = Vector2.zero;
             initialTime = Time.realtimeSinceStartup;

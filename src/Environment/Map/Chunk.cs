@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml;
@@ -19,10 +18,7 @@ namespace Assets.Scripts.Environment.Map
 
 		public Chunk(XmlElement element)
 		{
-			string difficulty = element.GetAttribute("difficulty");
-			Difficulty = PlayerConfigUtils.StringToGameDifficulty(difficulty);
-			if (Difficulty == GameDifficulty.NONE)
-				throw new FormatException("Unknown chunk difficulty \"" + difficulty + "\".");
+			Difficulty = PlayerConfigUtils.StringToGameDifficulty(element.GetAttribute("difficulty"));
 			Height = float.Parse(element.GetAttribute("height"), CultureInfo.InvariantCulture);
 			Objects = new List<ChunkObject>();
 			foreach (XmlElement obj in element.GetElementsByTagName("object"))

@@ -41,10 +41,7 @@ namespace Assets.Scripts.Environment.Map
 		/// </summary>
 		public string GetProperty(string name)
 		{
-			string value;
-			if (!properties.TryGetValue(name, out value))
-				throw new KeyNotFoundException("The chunk object " + Prefab + " has no property " + name + ".");
-			return value;
+			return properties[name];
 		}
 
 		public bool TryGetProperty(string name, out string value)
