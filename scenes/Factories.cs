@@ -98,6 +98,7 @@ namespace Scenes
 		internal static AbstractGear Armament()
 		{
 			GameObject bullet = Kit.Prefab("ArmamentBullet", typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(ArmamentWeaponBullet));
+			bullet.tag = "Bullet";
 			CircleCollider2D collider = bullet.GetComponent<CircleCollider2D>();
 			collider.isTrigger = true;
 			collider.radius = 0.3f;

@@ -74,4 +74,20 @@ namespace Scenes
 			return new Sprite { name = name };
 		}
 	}
+
+	/// <summary>A state's action on entering it, for a clip that changes what is on screen (brings a panel in or out).</summary>
+	internal class StateAction : StateMachineBehaviour
+	{
+		private readonly Action action;
+
+		internal StateAction(Action action)
+		{
+			this.action = action;
+		}
+
+		public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+		{
+			action();
+		}
+	}
 }

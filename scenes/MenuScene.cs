@@ -56,14 +56,17 @@ namespace Scenes
 			controller.ButtonCrystalStore = MenuKit.Button(panel.transform, "CrystalStoreButton", "L0370", controller.CrystalStore);
 
 			GameObject help = Kit.Ui("HelpOverlay", panel.transform);
+			GameObject lines = Kit.Ui("HelpLines", help.transform);
+			lines.SetActive(false);
 			HelpWindow helpWindow = help.AddComponent<HelpWindow>();
-			helpWindow.animator = Kit.Animator(help, new RuntimeAnimatorController().State("Show").State("Hide"));
+			helpWindow.animator = Kit.Animator(help, new RuntimeAnimatorController()
+				.State("Show", new StateAction(() => lines.SetActive(true))).State("Hide", new StateAction(() => lines.SetActive(false))));
 			helpWindow.ShowHelpAudio = Kit.Clip("show_help_window");
 			helpWindow.HideHelpAudio = Kit.Clip("hide_help_window");
-			MenuKit.Label(help.transform, "HelpTitle", "L0362");
-			MenuKit.Label(help.transform, "HelpMove", "L0363");
-			MenuKit.Label(help.transform, "HelpWeapon", "L0364");
-			MenuKit.Label(help.transform, "HelpDatapoints", "L0365");
+			MenuKit.Label(lines.transform, "HelpTitle", "L0362");
+			MenuKit.Label(lines.transform, "HelpMove", "L0363");
+			MenuKit.Label(lines.transform, "HelpWeapon", "L0364");
+			MenuKit.Label(lines.transform, "HelpDatapoints", "L0365");
 			Kit.Button(panel.transform, "HelpButton", "?", helpWindow.OnHelpButtonClick);
 
 			BuildStore(alroniaStore);

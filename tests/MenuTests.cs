@@ -299,11 +299,11 @@ namespace Game.Tests
 			Host.RunSeconds(0.5f);
 			Assert.False(IsOpen(CreditsModal.Instance));
 
+			Assert.False(Shows(Text("L0362")));
 			Host.Click("HelpButton");
-			Animator help = Buttons.Panel.GetComponentInChildren<HelpWindow>().animator;
-			Assert.Equal("Show", help.CurrentState);
+			Assert.True(Shows(Text("L0362")));
 			Host.BackKey();
-			Assert.Equal("Hide", help.CurrentState);
+			Assert.False(Shows(Text("L0362")));
 
 			FlyTo(Buttons.ButtonHangar);
 			Host.Click("ShieldInfo");

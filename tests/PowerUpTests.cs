@@ -139,6 +139,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASecondMultiplierKeepsPointsDoubleUntilItsOwnTimeIsOver()
+		{
+			Play();
+			Collect("DataPointMultiplierPowerUp");
+			Host.RunSeconds(2f);
+			Collect("DataPointMultiplierPowerUp");
+			Host.RunSeconds(8.1f);
+			uint points = Points;
+			Collect("DataPoint");
+			Assert.Equal(points + 20, Points);
+			Host.RunSeconds(2f);
+			Collect("DataPoint");
+			Assert.Equal(points + 30, Points);
+		}
+
+		[Fact]
 		public void AttractorPullsTheDataPointsNearTheShipAndWithItsGearFromTwiceAsFar()
 		{
 			Play();

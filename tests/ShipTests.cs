@@ -30,10 +30,10 @@ namespace Game.Tests
 			return Camera.main.WorldToScreenPoint(world);
 		}
 
-		/// <summary>A meteor of the level, placed relative to the ship and flying along with it.</summary>
-		private static Rigidbody2D Meteor(Player ship, Vector2 offset)
+		/// <summary>A meteor (or another prefab) of the level, placed relative to the ship and flying along with it.</summary>
+		private static Rigidbody2D Meteor(Player ship, Vector2 offset, string prefab = "Meteor")
 		{
-			GameObject meteor = Object.Instantiate(ChunkLoader.Instance.Prefabs.First(p => p.name == "Meteor"));
+			GameObject meteor = Object.Instantiate(ChunkLoader.Instance.Prefabs.First(p => p.name == prefab));
 			meteor.transform.position = ship.transform.position + (Vector3)offset;
 			Rigidbody2D body = meteor.GetComponent<Rigidbody2D>();
 			body.velocity = ship.GetComponent<Rigidbody2D>().velocity;
@@ -107,6 +107,18 @@ namespace Game.Tests
 
 			Assert.Equal(4, ship.Shots.Quantity.GetValue());
 			Assert.True(RelativeVelocity(meteor, ship).y > 5f);
+		}
+
+		[Fact]
+		public void ArmamentShotDestroysTheEnemyShipAhead()
+		{
+			Player ship = StartRunWith(GearType.WEAPON, GearFactory.ARMAMENT_GEAR);
+			Rigidbody2D enemy = Meteor(ship, new Vector2(0f, 6f), "EnemyShip");
+
+			FireSecondFinger(ship);
+			Host.RunSeconds(0.3f);
+
+			Assert.False(enemy);
 		}
 
 		[Fact]

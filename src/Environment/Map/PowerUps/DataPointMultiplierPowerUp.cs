@@ -28,16 +28,16 @@ namespace Assets.Scripts.Environment.Map.PowerUps
 		/// </summary>
 		public static uint Multiplier = 1;
 
-		private bool active;
+		private static DataPointMultiplierPowerUp last;
 
 		protected override void InternalOnStart() { }
 
 		/// <summary>
-		/// The multiplier ends with the power-up, when its time is over or when it is destroyed earlier.
+		/// The multiplier ends with the last power-up taken, when its time is over or when it is destroyed earlier.
 		/// </summary>
 		protected override void InternalOnDestroy()
 		{
-			if (active)
+			if (last == this)
 				Multiplier = 1;
 		}
 
@@ -54,7 +54,7 @@ namespace Assets.Scripts.Environment.Map.PowerUps
 		public override void OnPlayerGetPowerUp(OnFinishPowerUpInteraction callback)
 		{
 			Multiplier = Type == PowerUpType.DOUBLE ? NORMAL_MULTIPLIER * 2 : NORMAL_MULTIPLIER;
-			active = true;
+			last = this;
 			PowerUpTimeLeftDisplay.Instance.ShowTimer(MULTIPLIER_TIME);
 			StartCoroutine(CallbackAfter(MULTIPLIER_TIME, callback));
 		}
