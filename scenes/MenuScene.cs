@@ -17,8 +17,9 @@ namespace Scenes
 	/// <summary>
 	/// The main menu. The ship, the camera and the menu panel ride a rig that the intro task moves up until the ship is
 	/// 5 units below the logo (0, 30). On the rig the ship rests at (0, 0) or (0, 2) (screen 360, 192 or 256) and the flying
-	/// buttons wait around it: Play (0, 7), Hangar (-6, 3.5), Ranking (6, 3.5). A drag moves the ship the opposite way, up
-	/// to 5 units; a button pulls the ship in from 3.5 units.
+	/// buttons wait around it: Play (0, 7), Hangar (-6, 3.5), Ranking (6, 3.5). A drag flings the ship the opposite way; with
+	/// the ship's drag its brakes carry it back to where it started unless a button, pulling from 3.5 units, catches it where
+	/// the brakes end (4 units out at full drag). Back at (0, 2) after a form, the ship drifts up to a unit and stops.
 	/// </summary>
 	public static partial class GameScenes
 	{
@@ -80,7 +81,9 @@ namespace Scenes
 			GameObject rig = Kit.Obj("MenuShipRig");
 			GameObject ship = Kit.Obj("MenuShip", rig.transform, typeof(PlayerMovement), typeof(CircleCollider2D), typeof(PropellantControl), typeof(PlayerMainMenu));
 			ship.tag = "MainPlayer";
-			ship.GetComponent<Rigidbody2D>().mass = 15f;
+			// The drag stops the speed a button's pull leaves within a unit; the light mass lets a sling still reach a button.
+			ship.GetComponent<Rigidbody2D>().mass = 0.5f;
+			ship.GetComponent<Rigidbody2D>().drag = 10f;
 			ship.GetComponent<CircleCollider2D>().radius = 1f;
 
 			PropellantControl thrusters = ship.GetComponent<PropellantControl>();

@@ -27,14 +27,14 @@ namespace Game.Tests
 			Host.Start("intro_scene");
 			Host.RunSeconds(3f);
 			Assert.InRange(Intro.LogoImage.color.a, 0.1f, 0.9f);
-			Assert.True(Logged("Playing intro"));
+			Assert.True(Logged("Playing intro at volume 1"));
 
 			Host.Tap(new Vector2(360, 640));
 			Assert.True(Shows(Text("L0366")));
 			Host.Tap(new Vector2(360, 640));
 			Until(() => MainMenuManager.Instance != null);
 			Assert.Equal("menu_scene", Application.loadedLevelName);
-			Assert.True(Logged("Playing music_menu"));
+			Assert.True(Logged("Playing music_menu at volume 1"));
 		}
 
 		[Fact]

@@ -189,6 +189,7 @@ namespace Game.Tests
 			Assert.Equal(LevelState.RUNNING, Level.State);
 
 			Crash();
+			Assert.False(Host.Click("ReviveAd"));
 			Host.Click("ReviveCrystals");
 			Assert.Equal(4u, data.CrystalsManager.Coins.GetValue());
 			Assert.Equal(Ship.Health.MaxHealth.GetValue(), Ship.Health.Health.GetValue());

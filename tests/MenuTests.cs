@@ -198,6 +198,8 @@ namespace Game.Tests
 			Assert.Equal(0.5f, HangarMenu.Instance.TopPanel.alpha);
 			Host.Click("HelpOk");
 			Host.BackKey();
+			Assert.False(Host.Click("HealthUpgrade"));
+			Assert.False(Host.Click("HangarBack"));
 			Assert.True(IsOpen(HangarMenu.Instance));
 
 			Host.Click("PropellantUpgrade");

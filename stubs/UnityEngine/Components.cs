@@ -181,7 +181,7 @@ namespace UnityEngine
 			if (clip == null)
 				return;
 			playingUntil = Time.realtimeSinceStartup + clip.length;
-			Debug.Log("Playing " + clip.name);
+			Debug.Log("Playing " + clip.name + " at volume " + volume);
 		}
 
 		public void Stop()
@@ -197,7 +197,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip != null)
-				Debug.Log("Sound " + clip.name);
+				Debug.Log("Sound " + clip.name + " at volume " + volume);
 		}
 	}
 

@@ -298,7 +298,7 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		private static void RunStarts()
+		internal static void RunStarts()
 		{
 			foreach (Behaviour b in behaviours.ToList())
 			{

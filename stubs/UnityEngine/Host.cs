@@ -116,12 +116,13 @@ namespace UnityEngine
 		/// <summary>Clicks a button, toggle, list row (pointer click handler) or IMGUI button, by object name or caption.</summary>
 		public static bool Click(string target)
 		{
+			Engine.RunStarts();
 			Button button = Find<Button>(target);
 			Toggle toggle = Find<Toggle>(target);
 			MonoBehaviour row = Engine.Live<MonoBehaviour>().FirstOrDefault(c => c is IPointerClickHandler && Matches(c.gameObject, target));
-			if (button != null && button.interactable && button.isActiveAndEnabled)
+			if (button != null && button.IsInteractable() && button.isActiveAndEnabled)
 				button.onClick.Invoke();
-			else if (toggle != null && toggle.interactable && toggle.isActiveAndEnabled)
+			else if (toggle != null && toggle.IsInteractable() && toggle.isActiveAndEnabled)
 				toggle.isOn = !toggle.isOn;
 			else if (row != null)
 				((IPointerClickHandler)row).OnPointerClick(new PointerEventData());
@@ -136,11 +137,12 @@ namespace UnityEngine
 		/// <summary>Sets a slider's value or an input field's text.</summary>
 		public static bool Set(string target, string value)
 		{
+			Engine.RunStarts();
 			Slider slider = Find<Slider>(target);
 			InputField field = Find<InputField>(target);
-			if (slider != null && slider.interactable)
+			if (slider != null && slider.IsInteractable())
 				slider.value = float.Parse(value, CultureInfo.InvariantCulture);
-			else if (field != null && field.interactable)
+			else if (field != null && field.IsInteractable())
 				field.text = value;
 			else
 				return false;

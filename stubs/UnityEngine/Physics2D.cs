@@ -10,6 +10,7 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float angularVelocity;
 		public float mass = 1f;
+		public float drag;
 		[NonSerialized] internal Vector2 force;
 
 		public void AddForce(Vector2 force)
@@ -164,7 +165,7 @@ namespace UnityEngine
 			float dt = Time.fixedDeltaTime;
 			foreach (Rigidbody2D body in Engine.Live<Rigidbody2D>())
 			{
-				body.velocity = body.velocity + body.force * (dt / (body.mass <= 0 ? 1f : body.mass));
+				body.velocity = (body.velocity + body.force * (dt / (body.mass <= 0 ? 1f : body.mass))) / (1f + body.drag * dt);
 				body.force = Vector2.zero;
 				body.transform.position = body.transform.position + (Vector3)(body.velocity * dt);
 				if (body.angularVelocity != 0)

@@ -150,6 +150,17 @@ namespace UnityEngine.UI
 	public class Selectable : UIBehaviour
 	{
 		public bool interactable = true;
+
+		/// <summary>As in the engine: not while a CanvasGroup on it or on a parent is not interactable.</summary>
+		internal bool IsInteractable()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				if (t.GetComponents<CanvasGroup>().Any(g => g.enabled && !g.interactable))
+					return false;
+			}
+			return interactable;
+		}
 	}
 
 	public class Button : Selectable
