@@ -50,12 +50,12 @@ namespace Game.Tests
 		public void InviteAndShareRunOnlyWhenLoggedIn()
 		{
 			StartDevice();
-			// Only the Facebook lines: the login's profile save logs from a pool thread meanwhile.
+			// Only the lines of the invite and the share: the login's profile save logs from a pool thread meanwhile.
 			Func<string[]> inviteAndShare = () => LogOf(() =>
 			{
 				Game.SendInvite();
 				Game.ShareScore();
-			}).Where(line => line.Contains("Facebook")).ToArray();
+			}).Where(line => line.Contains("efetuado")).ToArray();
 			Assert.Empty(inviteAndShare());
 			Game.LoginFacebook();
 			Assert.Equal(new[] { "Convite do Facebook efetuado com sucesso!", "Compartilhamento do score no Facebook efetuado com sucesso!" }, inviteAndShare());
