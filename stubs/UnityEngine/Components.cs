@@ -59,16 +59,6 @@ namespace UnityEngine
 		[NonSerialized] private readonly List<KeyValuePair<string, float>> pending = new List<KeyValuePair<string, float>>();
 		[NonSerialized] private string state = "Entry";
 
-		public string CurrentState
-		{
-			get { return state; }
-		}
-
-		public object GetParameter(string name)
-		{
-			return parameters.TryGetValue(name, out object value) ? value : null;
-		}
-
 		private float Now
 		{
 			get { return updateMode == AnimatorUpdateMode.UnscaledTime ? Time.realtimeSinceStartup : Time.time; }

@@ -192,15 +192,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine co in coroutines.Where(c => c.owner == owner).ToList())
-			{
-				co.done = true;
-				coroutines.Remove(co);
-			}
-		}
-
 		private static void Advance(Coroutine co)
 		{
 			while (true)

@@ -156,26 +156,6 @@ namespace UnityEngine
 			return Euler(euler.x, euler.y, euler.z);
 		}
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				float sinX = Mathf.Clamp(2f * (w * x - y * z), -1f, 1f);
-				float ex = MathF.Asin(sinX), ey, ez;
-				if (MathF.Abs(sinX) > 0.9999f)
-				{
-					ey = MathF.Atan2(2f * (w * y - x * z), 1f - 2f * (y * y + z * z));
-					ez = 0f;
-				}
-				else
-				{
-					ey = MathF.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
-					ez = MathF.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
-				}
-				return new Vector3(Mathf.Repeat(ex * Mathf.Rad2Deg, 360f), Mathf.Repeat(ey * Mathf.Rad2Deg, 360f), Mathf.Repeat(ez * Mathf.Rad2Deg, 360f));
-			}
-		}
-
 		private static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
@@ -238,8 +218,6 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
@@ -271,10 +249,8 @@ namespace UnityEngine
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 		public static float Cos(float f) { return MathF.Cos(f); }
 		public static float Sin(float f) { return MathF.Sin(f); }
-		public static float Sqrt(float f) { return MathF.Sqrt(f); }
 		public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static float Round(float f) { return MathF.Round(f); }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 

@@ -238,11 +238,6 @@ namespace UnityEngine
 		{
 			return Engine.SceneObjects().FirstOrDefault(go => go.tag == tag && go.activeInHierarchy);
 		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.SceneObjects().Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -327,13 +322,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this);
-		}
-	}
+		}	}
 
 	public class Transform : Component, IEnumerable
 	{
@@ -458,12 +447,6 @@ namespace UnityEngine
 		{
 			get { return parentTransform == null ? localRotationValue : parentTransform.rotation * localRotationValue; }
 			set { localRotationValue = parentTransform == null ? value : Inverse(parentTransform.rotation) * value; }
-		}
-
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 up

@@ -45,11 +45,6 @@ namespace UnityEngine.Events
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			calls.Remove(call);
-		}
-
 		public void Invoke()
 		{
 			foreach (UnityAction call in calls.ToList())
@@ -69,11 +64,6 @@ namespace UnityEngine.Events
 		public void AddListener(UnityAction<T0> call)
 		{
 			calls.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call)
-		{
-			calls.Remove(call);
 		}
 
 		public void Invoke(T0 arg0)
