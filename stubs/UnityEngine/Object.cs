@@ -322,7 +322,8 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			return Engine.StartCoroutine(this, routine);
-		}	}
+		}
+	}
 
 	public class Transform : Component, IEnumerable
 	{
