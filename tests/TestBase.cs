@@ -77,7 +77,11 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			// The game saves profiles on pool threads without waiting: let them land before the folders go.
-			WaitFor(() => ThreadPool.PendingWorkItemCount == 0 && Logged("Salvando perfil") == Logged("Perfil salvo") + Logged("Falha ao salvar"));
+			// A query still running may queue more work, so the pool must stay idle for ten checks in a row.
+			int idle = 0;
+			for (int i = 0; i < 500 && idle < 10; i++, Thread.Sleep(10))
+				idle = ThreadPool.PendingWorkItemCount == 0 && Logged("Salvando perfil") == Logged("Perfil salvo") + Logged("Falha ao salvar") ? idle + 1 : 0;
+			Assert.Equal(10, idle);
 			Host.Build(() => { });
 			Environment.SetEnvironmentVariable("GAME_FACEBOOK_ACCOUNT", null);
 			Environment.SetEnvironmentVariable("GAME_DEVICE_FOLDER", null);
