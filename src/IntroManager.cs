@@ -68,9 +68,10 @@ public class IntroManager : MonoBehaviour, IInputListener
         {
             // When fully faded in, the menu loads once the intro music has stopped playing by
             // itself.
-            if (!MusicManager.Instance.IsCurrentMusicIsPlaying())
+            if (!loading && !MusicManager.Instance.IsCurrentMusicIsPlaying())
             {
                 GameManager.Instance.PlayMenu();
+                loading = true;
             }
         }
         else
@@ -92,7 +93,7 @@ public class IntroManager : MonoBehaviour, IInputListener
 
     public void TouchDown(Vector2 pos)
     {
-        // Stops more taps from calling PlayMenu again while it is loading.
+        // Stops more taps, and Update, from calling PlayMenu again while it is loading.
         if (loading)
         {
             return;

@@ -193,9 +193,10 @@ namespace Game.Tests
 		public void TheGlobalRankingListsTopScoresDescendingAndTiesShareTheOwnRank()
 		{
 			StartDevice();
+			// The 300 profile has only its Facebook id stored.
 			foreach (long score in new long[] { 900, 0, 1000, 300 })
 			{
-				Cloud.GetDatabase().SaveProfile(new AlroniaUser { User = "player" + score, FacebookID = "-1", GoogleID = "-1",
+				Cloud.GetDatabase().SaveProfile(new AlroniaUser { User = "player" + score, FacebookID = "-1", GoogleID = score == 300 ? null : "-1",
 					FirstName = "p" + score, HighestDatapoints = score, Data = RankingSaveBuilder.Build(new PlayerData()) });
 			}
 			Game.MainPlayerData.HighestDataPoints = new SafeUInt(900);

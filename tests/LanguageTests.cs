@@ -88,9 +88,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ALineIsSplitAtItsFirstEqualsAndAMissingEqualsOrARepeatedKeyIsRefused()
+		public void ALineIsSplitAtItsFirstEqualsBlankLinesAreSkippedAndAMissingEqualsOrARepeatedKeyIsRefused()
 		{
 			Assert.Equal("b=c", Parse("a=b=c\nd=e")["a"]);
+			Assert.Equal("e", Parse("a=b\n\nd=e\n")["d"]);
 			Assert.Throws<TargetInvocationException>(() => Parse("a=b\nno separator"));
 			Assert.Throws<TargetInvocationException>(() => Parse("a=b\na=c"));
 		}

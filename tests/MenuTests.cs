@@ -329,6 +329,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AModalButtonsActionCanOpenTheNextModal()
+		{
+			StartMenu();
+			ModalPanel.Instance.Choice("first", () => ModalPanel.Instance.Choice("second", () => { }, () => { }, () => { }), () => { }, () => { });
+			Host.Click(Text("L0009"));
+			Assert.True(Shows("second"));
+			Host.BackKey();
+			Assert.False(Shows("second"));
+			Assert.False(Shows(Text("L0080")));
+		}
+
+		[Fact]
 		public void ARankingRowOpensThatPlayersProfile()
 		{
 			StartMenu();

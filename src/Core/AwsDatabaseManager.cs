@@ -314,16 +314,16 @@ namespace Assets.Scripts.Core
 		}
 
 		/// <summary>
-		/// Every column must be present; a record without one of them throws a KeyNotFoundException
-		/// here.
+		/// A record may lack a social id (only a Facebook or only a Google id stored); every other
+		/// column must be present, or a KeyNotFoundException is thrown here.
 		/// </summary>
 		private AlroniaUser ToAlroniaUser(Dictionary<string, AttributeValue> values)
 		{
 			var user = new AlroniaUser {
 				Game               = Convert.ToInt32(values[BRIMETRO_GAME_COLUMN].N),
 				User               = values[BRIMETRO_USER_COLUMN].S,
-				FacebookID          = values[BRIMETRO_FACEBOOK_ID_COLUMN].S,
-				GoogleID          = values[BRIMETRO_GOOGLE_ID_COLUMN].S,
+				FacebookID          = values.ContainsKey(BRIMETRO_FACEBOOK_ID_COLUMN) ? values[BRIMETRO_FACEBOOK_ID_COLUMN].S : null,
+				GoogleID          = values.ContainsKey(BRIMETRO_GOOGLE_ID_COLUMN) ? values[BRIMETRO_GOOGLE_ID_COLUMN].S : null,
 				Data               = values[BRIMETRO_DATA_COLUMN].B.ToArray(),
 				FirstName          = values[BRIMETRO_FIRST_NAME_COLUMN].S,
 				HighestDatapoints  = Convert.ToInt64(values[BRIMETRO_HIGHEST_DATAPOINTS_COLUMN].N)

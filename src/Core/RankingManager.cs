@@ -78,24 +78,24 @@ namespace Assets.Scripts.Core
 						// Callback de cada thread de thread
 						AwsDatabaseManager.Callback<AlroniaUser> insertSortedEntry = (AlroniaUser friend, string error) =>
 								{															
-									if (error != null || friend == null)
+									// Sincroniza somente uma entrada por vez
+									lock (friendsRanking)
 									{
-										// Subtrai erro da quantidade
-										friendsCount--;
-									}
-									else
-									{
-										// Sincroniza somente uma entrada por vez
-										lock (friendsRanking)
+										if (error != null || friend == null)
+										{
+											// Subtrai erro da quantidade
+											friendsCount--;
+										}
+										else
 										{
 											friendsRanking.Add(friend);
-										}	
-									}
-									
-									// Caso todos as threads já tenham retornado
-									if (friendsRanking.Count >= friendsCount)
-									{
-										callback(friendsRanking, null);
+										}
+										
+										// Caso todos as threads já tenham retornado
+										if (friendsRanking.Count >= friendsCount)
+										{
+											callback(friendsRanking, null);
+										}
 									}
 								};
 						

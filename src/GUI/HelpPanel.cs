@@ -53,8 +53,8 @@ namespace Assets.Scripts.GUI
 
             // Clears earlier listeners so the OK button never runs an older panel's action.
             buttonOk.onClick.RemoveAllListeners();
-            buttonOk.onClick.AddListener(details.backKeyAction);
             buttonOk.onClick.AddListener(ClosePanel);
+            buttonOk.onClick.AddListener(details.backKeyAction);
 
             buttonOk.gameObject.SetActive(true);
             backKeyAction = details.backKeyAction;

@@ -92,25 +92,24 @@ namespace Assets.Scripts.GUI {
 
 			// Clears earlier listeners so a reused button does not run old actions.
 			this.button1.onClick.RemoveAllListeners();
-			this.button1.onClick.AddListener(details.button1Details.action);
-			// Closing is added after the caller's action, so the action runs while the panel is
-			// still open.
+			// Closing is added before the caller's action, so the action can open a new dialog.
 			this.button1.onClick.AddListener(() => this.ClosePanel());
+			this.button1.onClick.AddListener(details.button1Details.action);
 			this.button1Text.text = details.button1Details.buttonLabel;
 			this.button1.gameObject.SetActive(true);
 
 			if (details.button2Details != null) {
 				this.button2.onClick.RemoveAllListeners();
-				this.button2.onClick.AddListener(details.button2Details.action);
 				this.button2.onClick.AddListener(() => this.ClosePanel());
+				this.button2.onClick.AddListener(details.button2Details.action);
 				this.button2Text.text = details.button2Details.buttonLabel;
 				this.button2.gameObject.SetActive(true);
 			}
 
 			if (details.button3Details != null) {
 				this.button3.onClick.RemoveAllListeners();
-				this.button3.onClick.AddListener(details.button3Details.action);
 				this.button3.onClick.AddListener(() => this.ClosePanel());
+				this.button3.onClick.AddListener(details.button3Details.action);
 				this.button3Text.text = details.button3Details.buttonLabel;
 				this.button3.gameObject.SetActive(true);
 			}
@@ -140,13 +139,13 @@ namespace Assets.Scripts.GUI {
 			this.modalPanelObject.SetActive(true);
 
 			this.button1.onClick.RemoveAllListeners();
-			this.button1.onClick.AddListener(yesEvent);
 			this.button1.onClick.AddListener(() => this.ClosePanel());
+			this.button1.onClick.AddListener(yesEvent);
 			this.button1Text.text = LangProvider.GetText(YES_BUTTON_TEXT);
 
 			this.button2.onClick.RemoveAllListeners();
-			this.button2.onClick.AddListener(noEvent);
 			this.button2.onClick.AddListener(() => this.ClosePanel());
+			this.button2.onClick.AddListener(noEvent);
 			this.button2Text.text = LangProvider.GetText(NO_BUTTON_TEXT);
 
 			this.question.text = question;

@@ -38,6 +38,7 @@ namespace Assets.Scripts.MainMenu
             var goArray = new GameObject[gears.Length];
 
             storeItems = new StoreGearItem[gears.Length];
+            this.selectedItem = null;
 
             // The list index is compared with the equipped and owned gear ids, so gears must come
             // back ordered by id, starting at 0.

@@ -37,6 +37,12 @@ namespace Assets.Scripts.MainMenu
             isShowing = !isShowing;
         }
 
+        void OnDestroy()
+        {
+            // A window destroyed while shown stops listening for the back key.
+            InputController.Instance.RemoveListener(this);
+        }
+
         public void OnBackKeyPress()
         {
             // Back closes the overlay, because the listener exists only while it is shown.

@@ -218,6 +218,12 @@ namespace Assets.Scripts.MainMenu
                         // takes sibling index 0 and is highlighted.
                         AwsCloudManager.Instance.GetRanking().CalculateRankingPosition(GameManager.Instance.GetCurrentUser().HighestDatapoints, (int position, string error) =>
                        {
+                           // Without a position the own row is left out.
+                           if (error != null)
+                           {
+                               Debug.LogWarning(error);
+                               return;
+                           }
                            RankingItem rankingItem = this.CreateRankingItem(GameManager.Instance.GetCurrentUser());
                            LoadRankingProfileData(rankingItem, 0, position, true);
                        });
@@ -290,6 +296,8 @@ namespace Assets.Scripts.MainMenu
 
                                 LoadingIndicator.SetActive(false);
                                 RankingMenu.Instance.ToggleButtons.Toggles[GLOBAL_RANKING_ID].interactable = true;
+                                // Forgets the own row, so choosing friends again retries the load.
+                                rankingItems.Clear();
                             }
 
                         });

@@ -115,13 +115,13 @@ namespace Assets.Scripts.Utils
 
         private void FillDictionary(string dictionaryFromFile)
         {
-            // Splits on '\n' only, so with CRLF endings each value keeps a trailing '\r'. A line
-            // that is just that '\r' has length 1 and is skipped.
+            // Splits on '\n' only, so with CRLF endings each value keeps a trailing '\r'. A blank
+            // line, empty or just that '\r', is skipped.
             string[] lines = dictionaryFromFile.Split('\n');
 
             for (int i = 0; i < lines.Length; i++)
             {
-                if (lines[i].Length == 1)
+                if (lines[i].Length <= 1)
                     continue;
 
                 StringBuilder chaveString = new StringBuilder();

@@ -32,8 +32,9 @@ namespace Assets.Scripts.Utils
         /// </summary>
         public static GameDifficulty RandomChunkDifficulty(int actualEventCount)
         {
-            // The chance grows with the event count, e.g. 9 events give 50 and 18 events give 100.
-            byte doubleDifficultyPercent = (byte)((actualEventCount * 100) / 18);
+            // The chance grows with the event count, e.g. 9 events give 50 and 18 events give 100;
+            // it stops at 255 rather than wrap.
+            byte doubleDifficultyPercent = (byte)Math.Min((actualEventCount * 100) / 18, byte.MaxValue);
 
             GameDifficulty higherDifficulty = GetChance(doubleDifficultyPercent) ? GameDifficulty.HARD : GameDifficulty.MEDIUM;
             GameDifficulty lowDifficulty = GetChance((byte)(doubleDifficultyPercent * 2)) ? GameDifficulty.MEDIUM : GameDifficulty.EASY;

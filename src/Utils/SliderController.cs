@@ -141,10 +141,12 @@ namespace Assets.Scripts.Utils
         {
             pos = toLocalPosition(pos);
 
-            // Sliding starts only if the touch begins inside the button's rect.
+            // Sliding starts only if the touch begins inside the button's rect; the first move is
+            // measured from this touch.
             if (sliderButton.rect.Contains(pos))
             {
                 sliding = true;
+                oldPosition = pos;
             }
         }
 

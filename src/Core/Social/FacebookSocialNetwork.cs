@@ -184,6 +184,7 @@ namespace Assets.Scripts.Core.Social
 
         public void Login(SocialNetworkDelegate<ISocialLoginResult> callback = null)
         {
+            callback = callback ?? delegate { };
             if (FB.IsLoggedIn)
             {
                 callback(new SocialLoginResult(COGNITO_LOGIN_KEY, AccessToken.CurrentAccessToken.TokenString));
@@ -203,6 +204,7 @@ namespace Assets.Scripts.Core.Social
 
         public void Logout(SocialNetworkDelegate<ISocialLoginResult> callback = null)
         {
+            callback = callback ?? delegate { };
             if (FB.IsLoggedIn)
             {
                 FB.LogOut();
@@ -212,6 +214,7 @@ namespace Assets.Scripts.Core.Social
 
         public void LoadProfile(SocialNetworkDelegate<ISocialProfileResult> callback = null)
         {
+            callback = callback ?? delegate { };
             if (!FB.IsLoggedIn)
             {
                 callback(new SocialProfileResult("Não foi possível carregar perfil pois o Facebook não está logado"));
@@ -233,6 +236,7 @@ namespace Assets.Scripts.Core.Social
 
         public void LoadFriends(SocialNetworkDelegate<ISocialFriendsResult> callback = null)
         {
+            callback = callback ?? delegate { };
             if (!FB.IsLoggedIn)
             {
                 callback(new SocialFriendsResult("Não foi possível carregar os amigos pois o Facebook não está logado"));
@@ -258,6 +262,7 @@ namespace Assets.Scripts.Core.Social
 
         public void SendInvite(SocialNetworkDelegate<ISocialInviteResult> callback = null)
         {
+            callback = callback ?? delegate { };
             if (!FB.IsLoggedIn)
             {
                 callback(new SocialInviteResult("Não foi possível enviar o convite pois o Facebook não está logado"));
@@ -281,6 +286,7 @@ namespace Assets.Scripts.Core.Social
 
         public void ShareScore(uint score, SocialNetworkDelegate<ISocialScoreResult> callback = null)
         {
+            callback = callback ?? delegate { };
             if (!FB.IsLoggedIn)
             {
                 callback(new SocialScoreResult("Não foi possível enviar a pontuação pois o Facebook não está logado"));
