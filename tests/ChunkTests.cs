@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Assets.Scripts.Core;
 using Assets.Scripts.Environment.Enemies;
@@ -77,11 +78,26 @@ namespace Game.Tests
 		[Fact]
 		public void AChunksPropertiesReachItsObjects()
 		{
+			// On a device whose decimal separator is a comma; the level data's decimals have a dot.
+			CultureInfo machine = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
+			try
+			{
+				ReadProperties();
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = machine;
+			}
+		}
+
+		private static void ReadProperties()
+		{
 			Play();
 			Ship.EventsCompleted = 9;
 			List<ChunkObject> data = Chunk.Read(((TextAsset)Resources.Load("Chunks")).text).SelectMany(chunk => chunk.Objects).ToList();
 			Func<string, string[], HashSet<string>> values = (prefab, keys) => new HashSet<string>(data.Where(o => o.Prefab == prefab)
-				.Select(o => string.Join("/", keys.Select(key => float.Parse(o.GetProperty(key)).ToString()))));
+				.Select(o => string.Join("/", keys.Select(key => float.Parse(o.GetProperty(key), CultureInfo.InvariantCulture).ToString()))));
 			HashSet<Component> seen = new HashSet<Component>();
 			List<string> guns = new List<string>(), bombs = new List<string>(), boosters = new List<string>();
 
@@ -89,7 +105,7 @@ namespace Game.Tests
 			Climb(600f, () =>
 			{
 				foreach (MachineGun gun in Loader.GetComponentsInChildren<MachineGun>().Where(seen.Add))
-					guns.Add(gun.NumberSeeds + "/" + gun.LaunchMissileDelay);
+					guns.Add(gun.NumberSeeds + "/" + gun.RotationSpeed + "/" + gun.LaunchMissileDelay);
 				foreach (Bomb bomb in Loader.GetComponentsInChildren<Bomb>().Where(seen.Add))
 					bombs.Add(bomb.timeToExplode.ToString());
 				foreach (Booster booster in Loader.GetComponentsInChildren<Booster>().Where(seen.Add))
@@ -98,7 +114,7 @@ namespace Game.Tests
 
 			Assert.All(data, o => Assert.Contains(Loader.Prefabs, p => p.name == o.Prefab));
 			Assert.NotEmpty(guns);
-			Assert.Subset(values("MachineGun", new[] { "numberSeeds", "fireMissileDelay" }), new HashSet<string>(guns));
+			Assert.Subset(values("MachineGun", new[] { "numberSeeds", "rotationSpeed", "fireMissileDelay" }), new HashSet<string>(guns));
 			Assert.NotEmpty(bombs);
 			Assert.Subset(values("Bomb", new[] { "timeToExplode" }), new HashSet<string>(bombs));
 			Assert.NotEmpty(boosters);
@@ -134,6 +150,18 @@ namespace Game.Tests
 			OnShip("EnemyShip");
 			Host.RunFrames(2);
 			Assert.Equal(health - 1, Ship.Health.Health.GetValue());
+		}
+
+		[Fact]
+		public void ABombFarFromTheShipIsNotHeard()
+		{
+			Play();
+			int start = Host.Log.Count;
+
+			OnShip("Bomb").transform.position += new Vector3(40f, 0);
+			Host.RunSeconds(6f);
+
+			Assert.Contains("Sound BombExplode at volume 0", Host.Log.Skip(start));
 		}
 
 		[Fact]

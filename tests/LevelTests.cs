@@ -154,6 +154,11 @@ namespace Game.Tests
 				Assert.True(Distance < distance);
 				Assert.Equal(LevelState.RUNNING, Level.State);
 				Assert.Equal(1f, Time.timeScale);
+
+				// The new run's track plays to its end (90 s): the first run's timer no longer cuts it short.
+				int tracks = Host.Log.Count(line => line.StartsWith("Background music playing now"));
+				Host.RunSeconds(88f);
+				Assert.Equal(tracks, Host.Log.Count(line => line.StartsWith("Background music playing now")));
 			});
 		}
 
@@ -200,14 +205,20 @@ namespace Game.Tests
 			Assert.True(Shows("L0403"));
 		}
 
+		/// <summary>Plays on until an event shows, and returns it.</summary>
+		private static Assets.Scripts.Environment.Event NextEvent()
+		{
+			for (int i = 0; i < 60 && Level.State != LevelState.SHOWING_EVENT; i++)
+				Host.RunSeconds(1f);
+			Assert.True(Distance >= 250f);
+			return EventManager.Instance.events.Single(e => Shows(e.title));
+		}
+
 		[Fact]
 		public void ARandomEventsChoiceChangesTheShipsMaximaAndPoints()
 		{
 			Play();
-			for (int i = 0; i < 60 && Level.State != LevelState.SHOWING_EVENT; i++)
-				Host.RunSeconds(1f);
-			Assert.True(Distance >= 250f);
-			Assets.Scripts.Environment.Event shown = EventManager.Instance.events.Single(e => Shows(e.title));
+			Assets.Scripts.Environment.Event shown = NextEvent();
 			sbyte[] effects = (sbyte[])shown.optionB.effects.Clone();
 			int[] before = { Ship.Health.MaxHealth.GetValue(), Ship.Shield.MaxShield.GetValue(), Ship.Propellant.MaxPropelant, Ship.Shots.MaxShots.GetValue() };
 			uint collected = Ship.DataPoints.DataPoints.GetValue() - (uint)(Distance * 0.1f);
@@ -222,6 +233,23 @@ namespace Game.Tests
 			int[] after = { Ship.Health.MaxHealth.GetValue(), Ship.Shield.MaxShield.GetValue(), Ship.Propellant.MaxPropelant, Ship.Shots.MaxShots.GetValue() };
 			Assert.Equal(before.Select((value, i) => value + effects[i]), after);
 			Assert.Equal(collected + (uint)effects[4], Ship.DataPoints.DataPoints.GetValue() - (uint)(Distance * 0.1f));
+		}
+
+		[Fact]
+		public void AnEffectTheShipCannotTakeIsDroppedAndTheEventKeepsIt()
+		{
+			Play();
+			Assets.Scripts.Environment.Event shown = NextEvent();
+			sbyte[] effects = (sbyte[])shown.optionA.effects.Clone();
+			// Every option A lowers the health, the shield or the shots: none can go lower now.
+			Ship.Health.MaxHealth = new SafeSByte(1);
+			Ship.Shield.MaxShield = new SafeSByte(1);
+			Ship.Shots.MaxShots = new SafeSByte(0);
+
+			Host.RunSeconds(2.5f);
+			Host.Click("OptionA");
+			Host.Click("EventContinue");
+			Assert.Equal(effects, shown.optionA.effects);
 		}
 
 		[Fact]

@@ -15,14 +15,14 @@ namespace Assets.Scripts.Environment {
             public sbyte[] effects;
 
             /// <summary>
-            /// Shallow copy: effects is the same array, so RemoveInvalidEffects on a clone also
-            /// zeroes the original event's effects.
+            /// effects is copied, so RemoveInvalidEffects on a clone leaves the original event's
+            /// effects as they are.
             /// </summary>
             public EventOption Clone() {
                 return new EventOption() {
                     description = this.description,
                     resultDescription = this.resultDescription,
-                    effects = this.effects
+                    effects = (sbyte[])this.effects.Clone()
                 };
             }
 

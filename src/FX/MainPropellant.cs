@@ -63,9 +63,14 @@ namespace Assets.Scripts.FX {
             // remains available.
             int maxProp = GameManager.Instance.MainPlayerData.Propellant.GetValue().GetValue();
 
+            // Without a smoke particle there is nothing to show, as in Start.
+            if (smokeParticle == null)
+            {
+                return;
+            }
+
             if (maxProp > 1 && normalPropellants.Count + uniqueChargePropellants.Count == 1)
             {
-                // smokeParticle is null-checked in Start but not here.
                 smokeParticle.enableEmission = true;
             }
             else

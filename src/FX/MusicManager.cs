@@ -27,6 +27,8 @@ namespace Assets.Scripts.FX
 
         private bool loopMusics = true;
 
+        private Coroutine nextMusicTimer;
+
         void Awake()
         {
             if (Instance == null)
@@ -91,15 +93,20 @@ namespace Assets.Scripts.FX
                 audioSource.Play();
 
                 // The next track is queued by a timer of the clip's length; if loopMusics is off
-                // when it fires, nothing plays.
-                StartCoroutine(DelayedCallback(audioSource.clip.length, PlayNextMusic));
+                // when it fires, nothing plays. A timer still running from an earlier track is
+                // stopped, so only one chain of tracks runs.
+                if (nextMusicTimer != null)
+                {
+                    StopCoroutine(nextMusicTimer);
+                }
+                nextMusicTimer = StartCoroutine(DelayedCallback(audioSource.clip.length, PlayNextMusic));
             }
         }
 
         public void PlayEspecificMusic(AudioClip music)
         {
-            // Stops the shuffle, but an already running timer still fires and is ignored because
-            // loopMusics is false.
+            // Stops the shuffle; an already running timer still fires and is ignored because
+            // loopMusics is false, or is stopped when the shuffle starts again.
             loopMusics = false;
             audioSource.Stop();
             audioSource.clip = music;

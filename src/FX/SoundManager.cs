@@ -59,11 +59,10 @@ namespace Assets.Scripts.FX {
         private float CalculateVolumeByPosition(Vector2 position) {
             float valueDistance = Vector2.Distance(Player.Instance.transform.position, position);
 
-            // Linear falloff: 0.9 at distance 0, 0 at 25 and negative beyond, e.g. 12.5 gives
-            // 0.45.
+            // Linear falloff: 0.9 at distance 0, 0 at 25 and beyond, e.g. 12.5 gives 0.45.
             float scaleValue = ((valueDistance / MIN_DISTANCE) - 1) * -0.9f;
 
-            return scaleValue;
+            return Mathf.Max(scaleValue, 0);
         }
 
         public void SetVolume(float value) {

@@ -187,7 +187,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			if (clip != null)
-				Debug.Log("Sound " + clip.name + " at volume " + volume);
+				Debug.Log("Sound " + clip.name + " at volume " + volume * volumeScale);
 		}
 	}
 

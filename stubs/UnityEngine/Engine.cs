@@ -192,6 +192,12 @@ namespace UnityEngine
 			return co;
 		}
 
+		internal static void StopCoroutine(Coroutine co)
+		{
+			co.done = true;
+			coroutines.Remove(co);
+		}
+
 		private static void Advance(Coroutine co)
 		{
 			while (true)

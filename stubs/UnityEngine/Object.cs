@@ -323,6 +323,11 @@ namespace UnityEngine
 		{
 			return Engine.StartCoroutine(this, routine);
 		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			Engine.StopCoroutine(routine);
+		}
 	}
 
 	public class Transform : Component, IEnumerable

@@ -46,7 +46,7 @@ namespace Assets.Scripts.Environment.Enemies
                     GetComponent<Animator>().SetTrigger("preexplode");
                 }
                 yield return new WaitForSeconds(ExplosionDelay);
-                float degraus = 360 / NumberMissiles * Mathf.Deg2Rad;
+                float degraus = 360f / NumberMissiles * Mathf.Deg2Rad;
                 float _radius = 0.87266463f;
             
                 GetComponent<Animator>().SetBool("explode", true);

@@ -1,4 +1,5 @@
 using Assets.Scripts.Environment.Map;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -13,7 +14,7 @@ namespace Assets.Scripts.Environment.Enemies {
             string val;
             if (chunkObj.TryGetProperty(EXPLOSION_FORCE_PNAME, out val))
             {
-                bomb.ExplosionForce = float.Parse(val);
+                bomb.ExplosionForce = float.Parse(val, CultureInfo.InvariantCulture);
             }
             if (chunkObj.TryGetProperty(NUMBER_MISSILES_PNAME, out val))
             {
@@ -21,11 +22,11 @@ namespace Assets.Scripts.Environment.Enemies {
             }
             if (chunkObj.TryGetProperty(EXPLOSION_DELAY_PNAME, out val))
             {
-                bomb.ExplosionDelay = float.Parse(val);
+                bomb.ExplosionDelay = float.Parse(val, CultureInfo.InvariantCulture);
             }
             if (chunkObj.TryGetProperty(RADIUS_PNAME, out val))
             {
-                bomb.GetComponent<CircleCollider2D>().radius = float.Parse(val);
+                bomb.GetComponent<CircleCollider2D>().radius = float.Parse(val, CultureInfo.InvariantCulture);
             }
         }
     }

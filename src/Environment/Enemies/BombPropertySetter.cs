@@ -1,4 +1,5 @@
 using Assets.Scripts.Environment.Map;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -14,11 +15,11 @@ namespace Assets.Scripts.Environment.Enemies
         public override void ApplyCustomProperties(ChunkObject chunkObj)
         {
             Bomb bomb = this.GetComponent<Bomb>();
-            bomb.explosionForce = float.Parse(chunkObj.GetProperty(EXPLODE_FORCE_PNAME));
-            bomb.timeToExplode = float.Parse(chunkObj.GetProperty(TIME_TO_EXPLODE_PNAME));
+            bomb.explosionForce = float.Parse(chunkObj.GetProperty(EXPLODE_FORCE_PNAME), CultureInfo.InvariantCulture);
+            bomb.timeToExplode = float.Parse(chunkObj.GetProperty(TIME_TO_EXPLODE_PNAME), CultureInfo.InvariantCulture);
 
             //Atualiza raio da bomba
-            this.GetComponent<CircleCollider2D>().radius = float.Parse(chunkObj.GetProperty(EXPLODE_IN_RADIUS_PNAME));
+            this.GetComponent<CircleCollider2D>().radius = float.Parse(chunkObj.GetProperty(EXPLODE_IN_RADIUS_PNAME), CultureInfo.InvariantCulture);
         }
     }
 }

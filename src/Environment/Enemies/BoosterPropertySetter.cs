@@ -1,4 +1,5 @@
 using Assets.Scripts.Environment.Map;
+using System.Globalization;
 using UnityEngine;
 
 
@@ -15,11 +16,11 @@ namespace Assets.Scripts.Environment.Enemies
             string val;
             if (chunkObj.TryGetProperty(BOOST_FORCE, out val))
             {
-                booster.BoostForce = float.Parse(val);
+                booster.BoostForce = float.Parse(val, CultureInfo.InvariantCulture);
             }
             if (chunkObj.TryGetProperty(ROTATION, out val))
             {
-                booster.Rotation = float.Parse(val);
+                booster.Rotation = float.Parse(val, CultureInfo.InvariantCulture);
             }
         }
     }

@@ -32,9 +32,9 @@ namespace Assets.Scripts.Environment.Enemies {
 
             launchMissileTime = 0;
 
-            // Stored as an axis so Update can pass it to RotateAround: forward for clockwise, back
-            // otherwise.
-            rotationClockwiseValue = RotationClockwise ? Vector3.forward : Vector3.back;
+            // Stored as an axis so Update can pass it to RotateAround: back for clockwise (a
+            // positive turn around forward is counterclockwise on screen), forward otherwise.
+            rotationClockwiseValue = RotationClockwise ? Vector3.back : Vector3.forward;
 
             seeds = new List<MachineGunSeed>(NumberSeeds);
 
@@ -42,9 +42,8 @@ namespace Assets.Scripts.Environment.Enemies {
             // example, 180 gives about 3.14 units.
             float radiusInRadians = (RadiusSeeds) * Mathf.Deg2Rad;
 
-            // Integer division: 7 seeds gives 51° steps, not 51.43°, so the spacing drifts a
-            // little. NumberSeeds of zero throws here.
-            float angleToCreateSeed = 360 / NumberSeeds;
+            // 7 seeds gives 51.43° steps, so the seeds are evenly spaced.
+            float angleToCreateSeed = 360f / NumberSeeds;
             
             for (int i = 0; i < NumberSeeds; i++)
             {

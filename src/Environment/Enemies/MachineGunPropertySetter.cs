@@ -1,5 +1,6 @@
 using System;
 using Assets.Scripts.Environment.Map;
+using System.Globalization;
 
 namespace Assets.Scripts.Environment.Enemies {
     public class MachineGunPropertySetter : PropertySetter {
@@ -29,14 +30,12 @@ namespace Assets.Scripts.Environment.Enemies {
             }
 
             if (chunkObj.TryGetProperty(ROTATION_SPEED_PNAME, out property)) {
-                // Parsed as int, so a fractional rotationSpeed in level data throws even though
-                // the field is a float.
-                MG.RotationSpeed = int.Parse(property);
+                MG.RotationSpeed = float.Parse(property, CultureInfo.InvariantCulture);
             }
 
             if(chunkObj.TryGetProperty(FIRE_MISSILE_DELAY_PNAME, out property))
             {
-                MG.LaunchMissileDelay = float.Parse(property);
+                MG.LaunchMissileDelay = float.Parse(property, CultureInfo.InvariantCulture);
             }
 
             if (chunkObj.TryGetProperty(FIRE_MISSILE_FORCE_PNAME, out property))

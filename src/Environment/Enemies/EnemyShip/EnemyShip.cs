@@ -37,6 +37,8 @@ namespace Assets.Scripts.Environment.Enemies.EnemyShip {
 
         private float timeToCheckFollow = FOLLOW_CHECK_TIME;
 
+        private bool exploded = false;
+
         /// <summary>
         /// The first shot comes one DELAY_TO_SHOOT after the ship starts following, not at once.
         /// </summary>
@@ -140,6 +142,12 @@ namespace Assets.Scripts.Environment.Enemies.EnemyShip {
         }
 
         private void ExplodeShip() {
+            // A second hit before the delayed destroy does not explode the ship again.
+            if (exploded) {
+                return;
+            }
+            exploded = true;
+
             //instantiate explosion particle
             GameObject explosionPrefab = (GameObject)Instantiate(particleSystem.gameObject);
             explosionPrefab.transform.position = this.transform.position;
