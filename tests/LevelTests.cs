@@ -253,6 +253,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANegativePointsEffectTakesCollectedPointsOffDownToNone()
+		{
+			Play();
+			Ship.DataPoints.AddDataPoints(new SafeUInt(30));
+			uint distancePoints = Ship.DataPoints.DataPoints.GetValue() - 30;
+
+			Ship.ApplyEventChanges(new sbyte[] { 0, 0, 0, 0, -20 });
+			Assert.Equal(distancePoints + 10, Ship.DataPoints.DataPoints.GetValue());
+			Ship.ApplyEventChanges(new sbyte[] { 0, 0, 0, 0, -20 });
+			Assert.Equal(distancePoints, Ship.DataPoints.DataPoints.GetValue());
+		}
+
+		[Fact]
 		public void PauseResumesAfterTheCountdown()
 		{
 			Play();

@@ -110,6 +110,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TouchesFollowTheirFingerAndACanceledTouchLetsTheDragGo()
+		{
+			Player ship = StartRunWith(GearType.WEAPON, GearFactory.ARMAMENT_GEAR);
+			Vector2 at = OnScreen(ship.transform.position);
+			Host.Frame(new Touch(0, at, TouchPhase.Began));
+			Host.Frame(new Touch(0, at, TouchPhase.Stationary), new Touch(1, at, TouchPhase.Began));
+			Host.Frame(new Touch(0, at, TouchPhase.Ended), new Touch(1, at, TouchPhase.Stationary));
+			Host.RunSeconds(1f);
+			Assert.Equal(4, ship.Shots.Quantity.GetValue());
+
+			// The second finger still rests: a new first finger pulls the ship and fires nothing.
+			Host.Frame(new Touch(1, at, TouchPhase.Stationary), new Touch(0, at, TouchPhase.Began));
+			Host.Frame(new Touch(1, at, TouchPhase.Stationary), new Touch(0, at + new Vector2(-80f, 0f), TouchPhase.Moved));
+			Assert.Equal(4, ship.Shots.Quantity.GetValue());
+			PlayerMovement movement = ship.GetComponent<PlayerMovement>();
+			Assert.True(movement.catapultLine.enabled);
+
+			Host.Frame(new Touch(1, at, TouchPhase.Ended), new Touch(0, at, TouchPhase.Canceled));
+			Assert.False(movement.catapultLine.enabled);
+		}
+
+		[Fact]
 		public void ArmamentShotDestroysTheEnemyShipAhead()
 		{
 			Player ship = StartRunWith(GearType.WEAPON, GearFactory.ARMAMENT_GEAR);
@@ -197,6 +219,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHigherShieldRegenStatRegeneratesTheShieldSooner()
+		{
+			Player ship = StartRun(data =>
+			{
+				data.ShieldRegen.Increment();
+				data.ShieldRegen.Increment();
+			});
+			ship.Shield.Shield = new Assets.Scripts.Security.SafeSByte(1);
+
+			Host.RunSeconds(1.5f);
+
+			Assert.Equal(2, ship.Shield.Shield.GetValue());
+		}
+
+		[Fact]
 		public void PropellantOptimizerRefillsFaster()
 		{
 			Player ship = StartRunWith(GearType.STATS, GearFactory.PROPELLANT_OPTIMIZER_GEAR);
@@ -251,7 +288,12 @@ namespace Game.Tests
 			Assert.Equal(LevelState.RUNNING_FORWARD, LevelManager.Instance.State);
 			Assert.True(ship.Invincible);
 			Assert.NotNull(ship.GetComponentInChildren<DataPointAttractor>());
-			Host.RunSeconds(12.5f);
+			// A shield charge's short invincibility ends while the boost still protects the ship.
+			ship.MakeInvincible(1f);
+			Host.RunSeconds(1.5f);
+			Assert.Equal(LevelState.RUNNING_FORWARD, LevelManager.Instance.State);
+			Assert.True(ship.Invincible);
+			Host.RunSeconds(11f);
 
 			Assert.Null(ship.GetComponentInChildren<InsaneTicketSupply>());
 			Assert.Null(ship.GetComponentInChildren<DataPointAttractor>());

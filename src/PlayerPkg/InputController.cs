@@ -53,20 +53,29 @@ namespace Assets.Scripts.PlayerPkg
 				// Touches past the second are ignored.
 				for (byte i = 0; i < Input.touchCount && i < this.listeners.Length; i++) {
 					Touch touch = Input.GetTouch (i);
+					// Listeners follow the finger, not its place among the touches, so the second
+					// finger stays the second after the first one lifts.
+					byte finger = (byte)touch.fingerId;
+					if (finger >= this.listeners.Length) {
+						continue;
+					}
 					switch (touch.phase) {
 					case TouchPhase.Began:
 						// A new second touch cancels the gesture of the first finger.
-						if (i > 0) {
-							NotifyAllTouchCancel ((byte)(i-1));
+						if (finger > 0) {
+							NotifyAllTouchCancel ((byte)(finger-1));
 						}
-						this.touchInitialPos [i] = touch.position;
-						NotifyAllTouchDown (touch.position, i);
+						this.touchInitialPos [finger] = touch.position;
+						NotifyAllTouchDown (touch.position, finger);
 						break;
 					case TouchPhase.Ended:
-						NotifyAllTouchUp (touch.position, i);
+						NotifyAllTouchUp (touch.position, finger);
+						break;
+					case TouchPhase.Canceled:
+						NotifyAllTouchCancel (finger);
 						break;
 					case TouchPhase.Moved:
-						NotifyAllTouchMove (touch.position, i);
+						NotifyAllTouchMove (touch.position, finger);
 						break;
 					}
 				}

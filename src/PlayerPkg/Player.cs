@@ -233,11 +233,12 @@ namespace Assets.Scripts.PlayerPkg
             {
                 timeLeftInvincible -= Time.deltaTime;
 
-                // Crossing zero turns invincibility off once. The leftover negative value keeps
-                // this block from running again.
+                // Crossing zero hands invincibility back to the level state once, so a state that
+                // protects the ship keeps it. The leftover negative value keeps this block from
+                // running again.
                 if (timeLeftInvincible <= 0.0f)
                 {
-                    Invincible = false;
+                    OnLevelStateChange(LevelManager.Instance.State, LevelManager.Instance.State);
                     shipUpdateAnimator.SetTrigger("endInvencible");
                 }
             }
@@ -301,12 +302,19 @@ namespace Assets.Scripts.PlayerPkg
         public void ApplyEventChanges(sbyte[] changesSet)
         {
             // Expects at least five entries in this order: health, shield, propellant, shots,
-            // points. A negative points entry makes Convert.ToUInt32 throw an OverflowException.
+            // points. A negative points entry takes collected points off, down to none.
             Health.MaxHealth += changesSet[0];
             Shield.MaxShield += changesSet[1];
             Propellant.MaxPropelant += changesSet[2];
             Shots.MaxShots += changesSet[3];
-            DataPoints.AddDataPoints(new SafeUInt(System.Convert.ToUInt32(changesSet[4])));
+            if (changesSet[4] >= 0)
+            {
+                DataPoints.AddDataPoints(new SafeUInt(System.Convert.ToUInt32(changesSet[4])));
+            }
+            else
+            {
+                DataPoints.RemoveDataPoints(new SafeUInt((uint)-changesSet[4]));
+            }
         }
 
         /// <summary>

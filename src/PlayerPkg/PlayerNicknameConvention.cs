@@ -22,12 +22,12 @@ namespace Assets.Scripts.PlayerPkg {
 		private Regex[] forbiddenWordsList;
 
 		/// <summary>
-		/// Each line of the resource becomes a case-insensitive regular expression; a blank line
-		/// becomes an empty pattern that matches every name.
+		/// Each line of the resource becomes a case-insensitive regular expression; blank lines
+		/// are skipped, as their empty pattern would match every name.
 		/// </summary>
 		public PlayerNicknameConvention() {
 			TextAsset txt = Resources.Load(FORBIDDEN_NAMES_LIST_FILE) as TextAsset;
-			string[] lines = txt.text.Split(new char[]{'\n'});
+			string[] lines = txt.text.Split(new char[]{'\n', '\r'}, System.StringSplitOptions.RemoveEmptyEntries);
 
 			forbiddenWordsList = new Regex[lines.Length];
 			for (int i = 0; i < lines.Length; i++) {

@@ -37,7 +37,7 @@ namespace Assets.Scripts.PlayerPkg {
 
                 var supply = SupplyFactory.Instance.Fabricate(supplyType);
                 supply.transform.parent = this.supplySlot;
-                supply.transform.position = Vector2.zero;
+                supply.transform.localPosition = Vector2.zero;
                 var supplyComp = supply.GetComponent<AbstractSupply>();
                 supplyComp.Equip();
                 this.LoadedSupplies.Add(supplyComp);

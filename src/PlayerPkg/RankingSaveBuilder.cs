@@ -33,7 +33,7 @@ namespace Assets.Scripts.PlayerPkg {
             currentPos = SaveBuilder.Write(save, currentPos, data.PropellantRegen.GetValue().GetValue());
             currentPos = SaveBuilder.Write(save, currentPos, data.ShieldRegen.GetValue().GetValue());
 
-            // The whole record, version included, goes through CryptData.
+            // The record goes through CryptData, which keeps the two version bytes plain.
             save = SaveBuilder.CryptData(save);
 
             return save;

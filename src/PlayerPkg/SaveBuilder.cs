@@ -128,7 +128,10 @@ namespace Assets.Scripts.PlayerPkg
             byte[] modifyedSaveData = new byte[saveData.Length - 2];
             Array.Copy(saveData, 2, modifyedSaveData, 0, modifyedSaveData.Length);
 
-            modifyedSaveData = EncryptUtils.EncryptBytes(GenerateRijndael(), modifyedSaveData);
+            using (RijndaelManaged rijAlg = GenerateRijndael())
+            {
+                modifyedSaveData = EncryptUtils.EncryptBytes(rijAlg, modifyedSaveData);
+            }
 
             byte[] finalSaveData = new byte[modifyedSaveData.Length + 2];
             finalSaveData[0] = saveData[0];
@@ -141,9 +144,11 @@ namespace Assets.Scripts.PlayerPkg
         private static RijndaelManaged GenerateRijndael()
         {
             RijndaelManaged rijAlg = new RijndaelManaged();
-            Rfc2898DeriveBytes rfc = new Rfc2898DeriveBytes(ENCRYPT_PASSWORD, SALT);
-            rijAlg.Key = rfc.GetBytes(32);
-            rijAlg.IV = rfc.GetBytes(16);
+            using (Rfc2898DeriveBytes rfc = new Rfc2898DeriveBytes(ENCRYPT_PASSWORD, SALT))
+            {
+                rijAlg.Key = rfc.GetBytes(32);
+                rijAlg.IV = rfc.GetBytes(16);
+            }
             return rijAlg;
         }
 
@@ -152,7 +157,10 @@ namespace Assets.Scripts.PlayerPkg
             byte[] modifyedSaveData = new byte[saveData.Length - 2];
             Array.Copy(saveData, 2, modifyedSaveData, 0, modifyedSaveData.Length);
 
-            modifyedSaveData = EncryptUtils.DecryptBytes(GenerateRijndael(), modifyedSaveData);
+            using (RijndaelManaged rijAlg = GenerateRijndael())
+            {
+                modifyedSaveData = EncryptUtils.DecryptBytes(rijAlg, modifyedSaveData);
+            }
 
             byte[] decySave = new byte[modifyedSaveData.Length + 2];
             decySave[0] = saveData[0];

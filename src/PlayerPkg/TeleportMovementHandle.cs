@@ -130,14 +130,13 @@ namespace Assets.Scripts.PlayerPkg
             {
                 case TeleportAnimState.HIDDING:
                     transformToMove.localScale = Vector2.Lerp(transformToMove.localScale, Vector2.zero, Time.deltaTime * HIDE_SHOW_VELOCITY * Alronia.timeScaleNotAffected);
-                    // Alpha fades using plain deltaTime while scale uses the extra factor, so both
-                    // can run at different speeds.
-                    transformToMove.GetComponent<SpriteRenderer>().color = Color.Lerp(transformToMove.GetComponent<SpriteRenderer>().color, new Color(1, 1, 1, 0), Time.deltaTime * HIDE_SHOW_VELOCITY);
+                    // Alpha fades with the same factor as the scale, so both end together.
+                    transformToMove.GetComponent<SpriteRenderer>().color = Color.Lerp(transformToMove.GetComponent<SpriteRenderer>().color, new Color(1, 1, 1, 0), Time.deltaTime * HIDE_SHOW_VELOCITY * Alronia.timeScaleNotAffected);
                     break;
 
                 case TeleportAnimState.SHOWING:
                     transformToMove.localScale = Vector2.Lerp(transformToMove.localScale, Vector2.one, Time.deltaTime * HIDE_SHOW_VELOCITY * Alronia.timeScaleNotAffected);
-                    transformToMove.GetComponent<SpriteRenderer>().color = Color.Lerp(transformToMove.GetComponent<SpriteRenderer>().color, new Color(1, 1, 1, 1), Time.deltaTime * HIDE_SHOW_VELOCITY);
+                    transformToMove.GetComponent<SpriteRenderer>().color = Color.Lerp(transformToMove.GetComponent<SpriteRenderer>().color, new Color(1, 1, 1, 1), Time.deltaTime * HIDE_SHOW_VELOCITY * Alronia.timeScaleNotAffected);
 
                     // Lerp approaches but only stops when the scale compares equal to one with z
                     // zero.

@@ -64,6 +64,8 @@ namespace Assets.Scripts.PlayerPkg
         void OnDestroy ()
 		{
 			LevelManager.Instance.RemoveStateListener (this);
+			// A weapon destroyed while equipped stops taking touches too.
+			SetAcceptInputs (false);
 		}
 
         public override GearType GetGearType ()

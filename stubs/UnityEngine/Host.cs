@@ -65,7 +65,8 @@ namespace UnityEngine
 			RunFrames(Mathf.CeilToInt(seconds / Engine.FrameTime));
 		}
 
-		private static void Frame(params Touch[] touches)
+		/// <summary>One frame with these touches on the screen.</summary>
+		public static void Frame(params Touch[] touches)
 		{
 			Input.SetTouches(touches);
 			Engine.Frame();

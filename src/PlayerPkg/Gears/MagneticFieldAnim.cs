@@ -16,8 +16,8 @@ namespace Assets.Scripts.PlayerPkg.Gears{
 		void Update () {
 			if (animate) {
 				if (currentTime <= 0) {
-					// Random.Range with ints excludes the max, so the last sprite is never chosen.
-					spriteRenderer.sprite = sprites [Random.Range (0, sprites.Length - 1)];
+					// Random.Range with ints excludes the max, so any sprite can be chosen.
+					spriteRenderer.sprite = sprites [Random.Range (0, sprites.Length)];
 					spriteRenderer.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, Random.Range (0, 360)));
 					// A new random frame and rotation every 0.1 s.
 					currentTime = VELOCITY;

@@ -119,7 +119,11 @@ namespace Assets.Scripts.PlayerPkg.Gears
             else
             {
                 Alronia.timeScaleNotAffected = 1;
-                this.propellantControl.SetPropellantColor(Color.white);
+                // A gear never equipped has no propellant to colour.
+                if (this.propellantControl != null)
+                {
+                    this.propellantControl.SetPropellantColor(Color.white);
+                }
             }
         }
 

@@ -79,6 +79,7 @@ namespace Assets.Scripts.PlayerPkg.Gears
 		{
 			this.playerMovement.SetMovementType (PlayerMovementTypes.SLIDING);
 			this.playerMovement.MaxDragDistance = originalDragDistance;
+			Destroy (instantiatedAnimator.gameObject);
 		}
 
 		public override GearType GetGearType ()

@@ -61,6 +61,17 @@ namespace Assets.Scripts.PlayerPkg.Stats
         public void AddDataPoints(SafeUInt points)
         {
             dataPoints += points;
+            Notify();
+        }
+
+        /// <summary>
+        /// Retira pontos coletados do jogador, no máximo todos eles
+        /// </summary>
+        /// <param name="points">Quantidade de pontos</param>
+        public void RemoveDataPoints(SafeUInt points)
+        {
+            dataPoints = points < dataPoints ? dataPoints - points : new SafeUInt();
+            Notify();
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace Assets.Scripts.PlayerPkg.Stats
                     {
                         AddPropellantToRegen(propellant);
                     }
-                    else if (propellant.Charge > 100f)
+                    else if (propellant.Charge >= 100f)
                     {
                         propellant.Charge = 100f;
                         if (IsAllFull())
@@ -374,6 +374,11 @@ namespace Assets.Scripts.PlayerPkg.Stats
                 propellantsToRegen.RemoveFirst();
                 propellant.Charge = 100f;
                 NotifyUpdatePropellant((byte)normalChargePropellantList.IndexOf(propellant), propellant);
+            }
+
+            if (IsAllFull())
+            {
+                NotifyAllPropellantsFull();
             }
         }
 

@@ -73,7 +73,7 @@ namespace Assets.Scripts.PlayerPkg.Stats
             WaitPropellantToRegen(true);
         }
 
-        public float ShieldRegenDelay { get; set; }
+        public float ShieldRegenDelay { get { return shieldRegenDelay; } set { shieldRegenDelay = value; } }
 
         /// <summary>
         /// Acesso ao valor máximo de escudos
@@ -128,7 +128,7 @@ namespace Assets.Scripts.PlayerPkg.Stats
             set
             {
                 regenRate = value;
-                ShieldRegenDelay = SHIELD_REGEN_DELAY + ((regenRate.GetValue() - 1) * SHIELD_REGEN_RATE_PERCENT * SHIELD_REGEN_DELAY);
+                ShieldRegenDelay = SHIELD_REGEN_DELAY - ((regenRate.GetValue() - 1) * SHIELD_REGEN_RATE_PERCENT * SHIELD_REGEN_DELAY);
             }
         }
 
