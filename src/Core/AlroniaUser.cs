@@ -44,14 +44,13 @@ namespace Assets.Scripts.Core
 			if (Data != null) {
 				RankingSaveBuilder.Read (value, Data);
 			}
-			string result = "FotunerUser { FirstName: " + FirstName +
+			return "FotunerUser { FirstName: " + FirstName +
 				", HighestDatapoints: " + HighestDatapoints +
 				", User: " + User +
 				", FacebookID: " + FacebookID +
 				", GoogleID: " + GoogleID +
 				", Data: " + value.ToString() +
 				" }";
-			return result;
 		}
 	}
 }

@@ -319,7 +319,7 @@ namespace Assets.Scripts.Core
 		/// </summary>
 		private AlroniaUser ToAlroniaUser(Dictionary<string, AttributeValue> values)
 		{
-			var user = new AlroniaUser {
+			return new AlroniaUser {
 				Game               = Convert.ToInt32(values[BRIMETRO_GAME_COLUMN].N),
 				User               = values[BRIMETRO_USER_COLUMN].S,
 				FacebookID          = values.ContainsKey(BRIMETRO_FACEBOOK_ID_COLUMN) ? values[BRIMETRO_FACEBOOK_ID_COLUMN].S : null,
@@ -328,7 +328,6 @@ namespace Assets.Scripts.Core
 				FirstName          = values[BRIMETRO_FIRST_NAME_COLUMN].S,
 				HighestDatapoints  = Convert.ToInt64(values[BRIMETRO_HIGHEST_DATAPOINTS_COLUMN].N)
 			};
-			return user;
 		}
 
 		/// <summary>

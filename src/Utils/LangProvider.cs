@@ -25,8 +25,7 @@ namespace Assets.Scripts.Utils
         /// </summary>
         public Language LoadSystemLanguage()
         {
-            SystemLanguage sysLang = Application.systemLanguage;
-            switch (sysLang)
+            switch (Application.systemLanguage)
             {
                 case SystemLanguage.Portuguese:
                     LoadLanguage(Language.PT_BR);
@@ -156,10 +155,8 @@ namespace Assets.Scripts.Utils
                     linhaString.Append(lines[i][j]);
                 }
 
-                string toRead = linhaString.ToString();
-
                 // A key that appears twice in the file throws here.
-                sentenceDictionary.Add(chave, toRead);
+                sentenceDictionary.Add(chave, linhaString.ToString());
             }
         }
     }

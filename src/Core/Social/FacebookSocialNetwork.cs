@@ -254,8 +254,7 @@ namespace Assets.Scripts.Core.Social
                 }
                 else
                 {
-                    IDictionary<string, object> data = result.ResultDictionary;
-                    callback(new SocialFriendsResult(data));
+                    callback(new SocialFriendsResult(result.ResultDictionary));
                 }
             });
         }
