@@ -58,7 +58,7 @@ namespace Assets.Scripts.Core
 
 			// The hash key is always the fixed game id, so every game shares the one table and is
 			// kept apart by this key.
-			m_context.LoadAsync<AlroniaUser>(Convert.ToInt32(GAME_ID_VALUE_STR), identityId, (result) =>
+			m_context.LoadAsync<AlroniaUser>(GAME_ID_VALUE, identityId, (result) =>
 			{
 				if (result.Exception != null)
 				{
@@ -216,7 +216,7 @@ namespace Assets.Scripts.Core
 			{
 				// The game id is set before the delete so the key points at this game's partition
 				// whatever the object held.
-				user.Game = Convert.ToInt32(GAME_ID_VALUE_STR);
+				user.Game = GAME_ID_VALUE;
 				m_context.DeleteAsync<AlroniaUser>(user.Game, user.User, (result) =>
 				{
 					if (result.Exception != null)
@@ -252,7 +252,7 @@ namespace Assets.Scripts.Core
 
 			// Game is forced to the fixed id so saved records always fall in the partition that
 			// the queries search.
-			user.Game = Convert.ToInt32(GAME_ID_VALUE_STR);
+			user.Game = GAME_ID_VALUE;
 			m_context.SaveAsync(user, (result) =>
 			{
 				if (result.Exception != null)

@@ -76,7 +76,7 @@ namespace Assets.Scripts.Core
 						}
 						
 						// Callback de cada thread de thread
-						AwsDatabaseManager.Callback<AlroniaUser> insertSortedEntry = (AlroniaUser friend, string error) =>
+						AwsDatabaseManager.Callback<AlroniaUser> insertEntry = (AlroniaUser friend, string error) =>
 								{															
 									// Sincroniza somente uma entrada por vez
 									lock (friendsRanking)
@@ -102,7 +102,7 @@ namespace Assets.Scripts.Core
 						// Busca cada amigo referenciando pelo ID e inseri ele no ranking
 						foreach (var friend in result.Friends)
 						{
-							AwsCloudManager.Instance.GetDatabase().LoadProfileByFacebook(friend.Id, insertSortedEntry);
+							AwsCloudManager.Instance.GetDatabase().LoadProfileByFacebook(friend.Id, insertEntry);
 						}
                     }
                 }

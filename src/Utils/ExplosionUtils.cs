@@ -20,9 +20,9 @@ namespace Assets.Scripts.Utils
                 if (colliders[i].isTrigger)
                     continue;
 
-                MovimentableObject obj = colliders[i].GetComponent<MovimentableObject>();
+                MovimentableObject movimentableObject = colliders[i].GetComponent<MovimentableObject>();
 
-                if(obj != null)
+                if(movimentableObject != null)
                 {
                     Vector2 direction = colliders[i].transform.position - (Vector3)origin;
                     // Linear falloff: at half the radius the force is halved, at the edge it is
@@ -30,7 +30,7 @@ namespace Assets.Scripts.Utils
                     float wearOff = (1 - (direction.magnitude / explosionRadius));
                     Vector2 body_force_vect = direction.normalized * explosionForce * wearOff;
 
-                    obj.AddForce(body_force_vect, true);
+                    movimentableObject.AddForce(body_force_vect, true);
 
                     if (colliders[i].tag.Equals("MainPlayer"))
                     {
