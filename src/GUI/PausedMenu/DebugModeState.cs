@@ -58,26 +58,24 @@ namespace Assets.Scripts.GUI.PausedMenu
 
         public void Render()
         {
-            // The names are swapped: boxWidth holds a height and boxHeight a width, used
-            // consistently below.
-            int boxWidth = (int)(Screen.height * 0.3f);
-            int boxHeight = (int)(Screen.width * 0.5f);
+            int boxHeight = (int)(Screen.height * 0.3f);
+            int boxWidth = (int)(Screen.width * 0.5f);
 
             // Shifting right by 1 halves the value, so the box is centred.
-            int boxX = (Screen.width >> 1) - (boxHeight >> 1);
-            int boxY = (Screen.height >> 1) - (boxWidth >> 1);
+            int boxX = (Screen.width >> 1) - (boxWidth >> 1);
+            int boxY = (Screen.height >> 1) - (boxHeight >> 1);
 
             // draw box
-            UnityEngine.GUI.Box(new Rect(boxX, boxY, boxHeight, boxWidth), "Debug Mode");
+            UnityEngine.GUI.Box(new Rect(boxX, boxY, boxWidth, boxHeight), "Debug Mode");
 
             // draw buttons
             int buttonHeight = 30;
             int buttonWidth = 150;
 
-            int buttonX = boxX + (boxHeight >> 1) - (buttonWidth >> 1);
+            int buttonX = boxX + (boxWidth >> 1) - (buttonWidth >> 1);
             // Each button is offset by a growing share of the box plus n button heights, so they
             // stack without overlap.
-            int buttonY = boxY + (int)(boxWidth * 0.05f) + buttonHeight;
+            int buttonY = boxY + (int)(boxHeight * 0.05f) + buttonHeight;
 
             if (UnityEngine.GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Movimento Teleporte"))
             {
@@ -86,8 +84,8 @@ namespace Assets.Scripts.GUI.PausedMenu
                 this.closeMenu = true;
             }
 
-            buttonX = boxX + (boxHeight >> 1) - (buttonWidth >> 1);
-            buttonY = boxY + (int)(boxWidth * 0.15f) + (buttonHeight << 1);
+            buttonX = boxX + (boxWidth >> 1) - (buttonWidth >> 1);
+            buttonY = boxY + (int)(boxHeight * 0.15f) + (buttonHeight << 1);
 
             if (UnityEngine.GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Movimento Normal"))
             {
@@ -96,8 +94,8 @@ namespace Assets.Scripts.GUI.PausedMenu
                 this.closeMenu = true;
             }
 
-            buttonX = boxX + (boxHeight >> 1) - (buttonWidth >> 1);
-            buttonY = boxY + (int)(boxWidth * 0.25f) + buttonHeight*3;
+            buttonX = boxX + (boxWidth >> 1) - (buttonWidth >> 1);
+            buttonY = boxY + (int)(boxHeight * 0.25f) + buttonHeight*3;
 
             if (UnityEngine.GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Reinicia Save e o Jogo"))
             {
@@ -110,8 +108,8 @@ namespace Assets.Scripts.GUI.PausedMenu
                 this.closeMenu = true;
             }
 
-            buttonX = boxX + (boxHeight >> 1) - (buttonWidth >> 1);
-            buttonY = boxY + (int)(boxWidth * 0.35f) + (buttonHeight<<2);
+            buttonX = boxX + (boxWidth >> 1) - (buttonWidth >> 1);
+            buttonY = boxY + (int)(boxHeight * 0.35f) + (buttonHeight<<2);
 
             if (UnityEngine.GUI.Button(new Rect(buttonX, buttonY, buttonWidth, buttonHeight), "Cancelar"))
             {
