@@ -62,7 +62,7 @@ namespace Assets.Scripts.GUI
                 if (userLineRenderQueue.Count > 0)
                 {
                     PlayerData item = userLineRenderQueue.Dequeue();
-                    lineRender.RenderNewLine((float) item.LongerDistance.GetValue(), item.Nickname);
+                    lineRender.RenderNewLine(item.LongerDistance.GetValue(), item.Nickname);
                 }
             }
         }

@@ -43,7 +43,7 @@ namespace Assets.Scripts.GUI
             this.initialPosition = new Vector2(Camera.main.transform.position.x, Player.Instance.transform.position.y);
             // The main player's own line goes first, so friends too close to it are the ones
             // rejected.
-            RenderNewLine((float) GameManager.Instance.MainPlayerData.LongerDistance.GetValue(), LangProvider.GetText("L0044"));
+            RenderNewLine(GameManager.Instance.MainPlayerData.LongerDistance.GetValue(), LangProvider.GetText("L0044"));
         }
 
         // Preenche novamente a lista de cores disponíveis com as cores de ColorList
@@ -85,9 +85,9 @@ namespace Assets.Scripts.GUI
                 return false;
             }
 
-            for (int a = 0; a < this.distances.Count; a++)
+            for (int i = 0; i < this.distances.Count; i++)
             {
-                if (Mathf.Abs(distance - this.distances[a]) < MIN_SPACING)
+                if (Mathf.Abs(distance - this.distances[i]) < MIN_SPACING)
                 {
                     return false;
                 }

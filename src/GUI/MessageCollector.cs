@@ -82,8 +82,8 @@ namespace Assets.Scripts.GUI
         /// </summary>
         private IEnumerator WaitForFreeSpace(string messageId, Color color)
         {
-            bool addeded = false;
-            while(!addeded)
+            bool added = false;
+            while(!added)
             {
                 // WaitForSeconds uses scaled time, so this waits forever while timeScale is 0.
                 yield return new WaitForSeconds(1);
@@ -93,7 +93,7 @@ namespace Assets.Scripts.GUI
                     {
                         // Delayed messages appear without OnShowMessageSound.
                         InternalAddMessage(messageId, color);
-                        addeded = true;
+                        added = true;
                     }
                 } 
             }

@@ -32,8 +32,8 @@ namespace Assets.Scripts.GUI.Event {
         private void Spin(RectTransform rect, byte velocity, bool clockwise) {
             // Angle derives from absolute fixed time, e.g. velocity 30 at 13 s gives 30 degrees
             // after wrapping at 360.
-            float num = Mathf.Repeat(Time.fixedTime * velocity, 360f);
-            rect.rotation = Quaternion.Euler(new Vector3(0f, 0f, clockwise ? num : -num));
+            float angle = Mathf.Repeat(Time.fixedTime * velocity, 360f);
+            rect.rotation = Quaternion.Euler(new Vector3(0f, 0f, clockwise ? angle : -angle));
         }
 
         public void SetActive(bool active) {
