@@ -24,7 +24,7 @@ namespace Assets.Scripts.GUI
     {
         public string buttonLabel;
         /// <summary>
-        /// Added as a click listener before the panel's own close listener, so it runs first.
+        /// Added as a click listener after the panel's own close listener, so the panel closes first.
         /// </summary>
         public UnityAction action;
     }
