@@ -50,7 +50,7 @@ namespace Assets.Scripts.MainMenu
             // Loads the friends ranking only when nothing has loaded yet (-1) or the friends
             // ranking was the last one. A global ranking already shown stays as it is when the
             // menu reopens.
-            if (ItemList.LastRankingLoaded == 0 || ItemList.LastRankingLoaded == -1)
+            if (ItemList.LastRankingLoaded == RankingProfileList.FRIENDS_RANKING_ID || ItemList.LastRankingLoaded == -1)
             {
                 UpdateFriendsRankingState();
             }

@@ -117,7 +117,7 @@ namespace Assets.Scripts.MainMenu
             this.NameInput.text = string.Empty;
             // At most 15 characters. The name is trimmed before it is checked and again before it
             // is saved.
-            this.NameInput.characterLimit = 15;
+            this.NameInput.characterLimit = PlayerData.NICKNAME_MAX_CHARACTERS;
         }
 
         private void BlockInteraction(bool block)
