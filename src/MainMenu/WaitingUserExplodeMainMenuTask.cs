@@ -16,9 +16,9 @@ namespace Assets.Scripts.MainMenu
         private const float WAIT_FOR_EXPLODE_TIME = 1f;
         private const float GRAVITY_PULSE_FORCE = 2000f;
         /// <summary>
-        /// Event code used to subscribe to touch-down only.
+        /// The finger whose touches fire the pulse: the second one.
         /// </summary>
-        private const byte TOUCH_DOWN = 1;
+        private const byte SECOND_FINGER = 1;
 
         private float currentTime;
 
@@ -37,7 +37,7 @@ namespace Assets.Scripts.MainMenu
                         {
                             // Touch input is enabled only after the tip is dismissed, so the
                             // dismissing tap does not fire the pulse.
-                            InputController.Instance.AddListener(this, TOUCH_DOWN);
+                            InputController.Instance.AddListener(this, SECOND_FINGER);
                             GamePreferences.SHOW_DOUBLETOUCH_TIP.SetValue(false);
 
                             indicator = GameObject.FindGameObjectWithTag("DoubleTouchIndicator").GetComponent<HelpTouchIndicator>();
@@ -47,7 +47,7 @@ namespace Assets.Scripts.MainMenu
             }
             else
             {
-                InputController.Instance.AddListener(this, TOUCH_DOWN);
+                InputController.Instance.AddListener(this, SECOND_FINGER);
                 indicator = GameObject.FindGameObjectWithTag("DoubleTouchIndicator").GetComponent<HelpTouchIndicator>();
                 indicator.SetActive(true);
             }
@@ -56,7 +56,7 @@ namespace Assets.Scripts.MainMenu
         void OnDestroy()
         {
             // Unsubscribes so input never reaches a destroyed task.
-            InputController.Instance.RemoveListener(this, TOUCH_DOWN);
+            InputController.Instance.RemoveListener(this, SECOND_FINGER);
         }
 
         void Update()
