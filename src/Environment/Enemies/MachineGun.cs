@@ -47,7 +47,7 @@ namespace Assets.Scripts.Environment.Enemies {
             
             for (int i = 0; i < NumberSeeds; i++)
             {
-                 Transform seed = (Transform) GameObject.Instantiate(MissileSeed);
+                 Transform seed = GameObject.Instantiate(MissileSeed);
                  // Seeds are siblings of the gun, not children, so Update must orbit them
                  // manually.
                  seed.parent = this.transform.parent;

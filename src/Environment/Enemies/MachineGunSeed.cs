@@ -9,7 +9,7 @@ namespace Assets.Scripts.Environment.Enemies {
         public void LaunchMissile(Vector3 direction, int launchMissileForce) {
             // Missiles come from the shared pool and are placed under the seed's parent. Their
             // position and rotation come from the MissileSeed child transform.
-            Transform machineGunMissiles = (Transform)ObjectPool.Instance.GetObject(MachineGunMissile.gameObject).transform;
+            Transform machineGunMissiles = ObjectPool.Instance.GetObject(MachineGunMissile.gameObject).transform;
             machineGunMissiles.parent = this.transform.parent;
 
             machineGunMissiles.position = MissileSeed.position;

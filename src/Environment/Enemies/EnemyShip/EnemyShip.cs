@@ -122,7 +122,7 @@ namespace Assets.Scripts.Environment.Enemies.EnemyShip {
             // zero when already aimed at it. Inside that distance the ship slows down instead of
             // ramming.
             if (direction.magnitude > MIN_DISTANCE_FROM_PLAYER) {
-                this.AddForce(((Vector2) direction.normalized - rb2d.velocity.normalized)
+                this.AddForce((direction.normalized - rb2d.velocity.normalized)
                                 * (Time.deltaTime * VELOCITY));
             } else {
                 rb2d.velocity = Vector2.Lerp(rb2d.velocity, Vector2.zero, Time.deltaTime);
@@ -149,7 +149,7 @@ namespace Assets.Scripts.Environment.Enemies.EnemyShip {
             exploded = true;
 
             //instantiate explosion particle
-            GameObject explosionPrefab = (GameObject)Instantiate(particleSystem.gameObject);
+            GameObject explosionPrefab = Instantiate(particleSystem.gameObject);
             explosionPrefab.transform.position = this.transform.position;
 
             explosionPrefab.GetComponent<ParticleSystem>().Play();

@@ -102,7 +102,7 @@ namespace Assets.Scripts.Environment.Enemies.EnemyShip {
 
         void Explode(Vector2 pos) {
             ExplosionUtils.DoExplosion(pos, EXPLODE_RADIUS, EXPLODE_FORCE);
-            GameObject myExplosion = (GameObject)GameObject.Instantiate(explosionPrefab);
+            GameObject myExplosion = GameObject.Instantiate(explosionPrefab);
             myExplosion.transform.position = pos;
 
             SoundManager.Instance.PlayAudio(this.explodeSound, transform.position);

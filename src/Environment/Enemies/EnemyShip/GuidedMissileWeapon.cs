@@ -12,7 +12,7 @@ namespace Assets.Scripts.Environment.Enemies.EnemyShip{
         private Transform enemy;
 
         public override void Shoot(Transform origin, Transform target) {
-            Transform bullet = (Transform)ObjectPool.Instance.GetObject(bulletPrefab.gameObject).transform;
+            Transform bullet = ObjectPool.Instance.GetObject(bulletPrefab.gameObject).transform;
             // The bullet is placed under the ship's parent rather than the ship, so it does not
             // move or rotate with the ship.
             bullet.parent = this.enemy.parent;
