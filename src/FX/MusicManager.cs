@@ -87,8 +87,7 @@ namespace Assets.Scripts.FX
             if(loopMusics) { 
                 audioSource.Stop();
 
-                AudioClip clip = GetRandomMusic();
-                audioSource.clip = clip;
+                audioSource.clip = GetRandomMusic();
                 Debug.Log("Background music playing now: " + audioSource.clip);
                 audioSource.Play();
 

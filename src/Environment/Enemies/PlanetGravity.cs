@@ -19,12 +19,11 @@ namespace Assets.Scripts.Environment.Enemies {
                     float distance = Vector2.Distance(this.transform.position, colliders[i].transform.position);
 
                     var movimentable = colliders[i].GetComponent<MovimentableObject>();
-                    var player = movimentable;
                     if (movimentable && movimentable.IsAcceptingForces){
                         // The pull is gravityForce divided by distance, so it grows toward the
                         // centre. For example, gravityForce 10 gives 5 at distance 2 and 1 at
                         // distance 10. A distance of 0 would divide by zero.
-                        player.AddForce(direction * this.gravityForce / distance);
+                        movimentable.AddForce(direction * this.gravityForce / distance);
                     }
                 }
             }
