@@ -27,10 +27,10 @@ namespace Assets.Scripts.FX {
         }
 
         void Start() {
-            AudioSource[] temp = GetComponents<AudioSource>();
-            audioSource = temp[0];
+            AudioSource[] audioSources = GetComponents<AudioSource>();
+            audioSource = audioSources[0];
             // Throws unless the object has at least two AudioSource components.
-            audioSourceSpeed = temp[1];
+            audioSourceSpeed = audioSources[1];
 
             SetVolume(GamePreferences.SOUND_VOLUME.GetValue());
         }

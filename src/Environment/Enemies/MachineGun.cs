@@ -81,9 +81,9 @@ namespace Assets.Scripts.Environment.Enemies {
 
         private void LaunchMissiles()
         {
-            foreach(MachineGunSeed MGTransform in seeds)
+            foreach(MachineGunSeed seed in seeds)
             {
-                MGTransform.LaunchMissile(MGTransform.transform.up, LaunchMissileForce);
+                seed.LaunchMissile(seed.transform.up, LaunchMissileForce);
 
                 // Plays one launch sound for each seed, all at the gun's position.
                 SoundManager.Instance.PlayAudio(LaunchSound, this.transform.position);

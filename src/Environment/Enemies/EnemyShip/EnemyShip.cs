@@ -149,10 +149,10 @@ namespace Assets.Scripts.Environment.Enemies.EnemyShip {
             exploded = true;
 
             //instantiate explosion particle
-            GameObject explosionPrefab = Instantiate(particleSystem.gameObject);
-            explosionPrefab.transform.position = this.transform.position;
+            GameObject explosion = Instantiate(particleSystem.gameObject);
+            explosion.transform.position = this.transform.position;
 
-            explosionPrefab.GetComponent<ParticleSystem>().Play();
+            explosion.GetComponent<ParticleSystem>().Play();
 
             ExplosionUtils.DoExplosion(this.transform.position, EXPLODE_RADIUS, EXPLODE_FORCE);
 
