@@ -136,7 +136,7 @@ namespace Assets.Scripts.PlayerPkg.CameraPkg{
 		void AdjustCamSize(){
 			// Half the visible height for a fixed width in units: 22 units on 1080x1920 gives
 			// 22/1080*1920/2 ≈ 19.6.
-			cameraSize = (float) CameraWidthInUnits / (float)Screen.width * (float)Screen.height / 2f;
+			cameraSize = (float) CameraWidthInUnits / Screen.width * Screen.height / 2f;
 			camera.orthographicSize = cameraSize;
 		}
 	

@@ -8,7 +8,7 @@ namespace Assets.Scripts.PlayerPkg.Gears{
 		public AudioClip OnShootSound;
 
 		protected override void OnShot(){
-			Transform bullet = (Transform) Instantiate (bulletPrefab);
+			Transform bullet = Instantiate (bulletPrefab);
 			// Keeps the bullet from colliding with the player that fires it.
 			Physics2D.IgnoreCollision (bullet.GetComponent<Collider2D> (), Player.Instance.GetComponent<Collider2D> ());
 			bullet.position = this.transform.position;

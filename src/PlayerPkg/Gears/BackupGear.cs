@@ -9,7 +9,7 @@ namespace Assets.Scripts.PlayerPkg.Gears{
 		public override void OnEquip()	{
 			// Grants 10% of the stored coin balance as data points on equip; the cast truncates,
 			// so 95 coins gives 9.
-			Player.Instance.DataPoints.AddDataPoints (new SafeUInt ((uint)((float)GameManager.Instance.MainPlayerData.DataPointManager.Coins.GetValue () * PERCENT_TO_KEEP)));
+			Player.Instance.DataPoints.AddDataPoints (new SafeUInt ((uint)(GameManager.Instance.MainPlayerData.DataPointManager.Coins.GetValue () * PERCENT_TO_KEEP)));
 		}
 
 		public override void OnUnequip(){

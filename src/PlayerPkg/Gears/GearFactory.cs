@@ -104,7 +104,7 @@ namespace Assets.Scripts.PlayerPkg.Gears{
 			AbstractGear gear = GetGear (type, itemID, isReadonly);
 			if (gear != null) {
 				// Returns a fresh clone; the prefab in the list is never handed out.
-				return (GameObject)Instantiate (gear.gameObject);
+				return Instantiate (gear.gameObject);
 			}
 			return null;
 		}

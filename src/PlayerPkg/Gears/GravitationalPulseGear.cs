@@ -8,7 +8,7 @@ namespace Assets.Scripts.PlayerPkg.Gears{
 
 		protected override void OnShot(){
 			// The pulse is spawned at the gear's position and fires at once.
-			Transform pulse = (Transform) Instantiate (bulletPrefab);
+			Transform pulse = Instantiate (bulletPrefab);
 
 			pulse.position = this.transform.position;
 

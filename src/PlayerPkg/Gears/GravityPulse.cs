@@ -31,7 +31,7 @@ namespace Assets.Scripts.PlayerPkg.Gears{
 
 		public void Execute(float force){
 
-			GameObject go = (GameObject) Instantiate(pulseExplodePrefab);
+			GameObject go = Instantiate(pulseExplodePrefab);
 			go.transform.position = this.transform.position;
 		
 			Collider2D[] colliders = Physics2D.OverlapCircleAll (transform.position, explosionRadius);

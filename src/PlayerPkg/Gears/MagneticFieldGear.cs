@@ -72,7 +72,7 @@ namespace Assets.Scripts.PlayerPkg.Gears
                 // hit and cleared once the list empties.
                 if (actualAnimator == null)
                 {
-                    Transform animationInstance = (Transform)Instantiate(AnimationPrefab);
+                    Transform animationInstance = Instantiate(AnimationPrefab);
                     animationInstance.SetParent(this.transform, false);
                     animationInstance.gameObject.SetActive(true);
                     this.actualAnimator = animationInstance.GetComponent<MagneticFieldAnimator>();

@@ -64,7 +64,7 @@ namespace Assets.Scripts.PlayerPkg.Gears
 			this.originalDragDistance = this.playerMovement.MaxDragDistance;
 			this.playerMovement.MaxDragDistance = MaxDragDistance;
 
-			instantiatedAnimator = (Transform)Instantiate(WormholeAnimatorPrefab);
+			instantiatedAnimator = Instantiate(WormholeAnimatorPrefab);
 			// The animator sits beside the player, not under it, so it stays where the jump
 			// started.
 			instantiatedAnimator.parent = Player.Instance.transform.parent;
