@@ -62,20 +62,20 @@ namespace Assets.Scripts.PlayerPkg.CameraPkg{
 				// jitter never accumulates.
 				shakeDestiny = this.transform.position;
 				shakeDestiny.x = originalPos.x;
-				float randomNumber = shakeIntensity;
+				float shakeOffset = shakeIntensity;
 				// Sign alternates every step, so the offset flips between +intensity and
 				// -intensity.
 				if (shakeUp) {
-					randomNumber *= -1;
+					shakeOffset *= -1;
 				}
 				shakeUp = !shakeUp;
 
 				if (RandomDifficultyControl.TrueOrFalse ()) {
-					shakeDestiny.x += randomNumber;
+					shakeDestiny.x += shakeOffset;
 				}
 
 				if (RandomDifficultyControl.TrueOrFalse ()) {
-					shakeDestiny.y += randomNumber;
+					shakeDestiny.y += shakeOffset;
 				}
 					
 				this.transform.position = shakeDestiny;

@@ -15,7 +15,7 @@ namespace Assets.Scripts.PlayerPkg.Gears{
         private const float RADIUS_TO_SHOOT = 10f;
         private const byte MAX_ANGLE = 45;
 
-        float timePast;
+        float timeToShoot;
         float timeToUpdateTarget;
 
         AutoDefenseTurretController turretController;
@@ -58,23 +58,23 @@ namespace Assets.Scripts.PlayerPkg.Gears{
                 timeToUpdateTarget -= Time.fixedDeltaTime * Alronia.timeScaleNotAffected;
             }
 
-            if (timePast <= 0)
+            if (timeToShoot <= 0)
             {
                 // The shot timer stays at zero until a target appears, so the first valid target
                 // is fired at immediately.
                 if (actualTarget != null) {
                     turretController.Shoot(actualTarget);
-                    timePast = TIME_TO_SHOOT;
+                    timeToShoot = TIME_TO_SHOOT;
                 }
             }
             else {
-                timePast -= Time.fixedDeltaTime * Alronia.timeScaleNotAffected;
+                timeToShoot -= Time.fixedDeltaTime * Alronia.timeScaleNotAffected;
             }
 		}
 
 		public override void OnEquip ()	{
             // Both timers restart on equip, so the first shot comes after the full delay.
-            timePast = TIME_TO_SHOOT;
+            timeToShoot = TIME_TO_SHOOT;
             timeToUpdateTarget = TIME_TO_UPDATE_TARGET;
         }
 

@@ -45,11 +45,11 @@ namespace Assets.Scripts.PlayerPkg.Gears
                 // turns.
                 if (shoot && Quaternion.Angle(sprite.rotation, rotation) < 2)
                 {
-                    GameObject pool = Instantiate(bulletPrefab);
-                    Physics2D.IgnoreCollision(playerTransform.GetComponent<Collider2D>(), pool.GetComponent<Collider2D>());
-                    pool.transform.position = transform.position;
-                    pool.transform.rotation = sprite.rotation;
-                    pool.GetComponent<Rigidbody2D>().AddForce(distanceVector.normalized * SHOOT_FORCE);
+                    GameObject bullet = Instantiate(bulletPrefab);
+                    Physics2D.IgnoreCollision(playerTransform.GetComponent<Collider2D>(), bullet.GetComponent<Collider2D>());
+                    bullet.transform.position = transform.position;
+                    bullet.transform.rotation = sprite.rotation;
+                    bullet.GetComponent<Rigidbody2D>().AddForce(distanceVector.normalized * SHOOT_FORCE);
                     // One shot per Shoot call; the flag is cleared after firing.
                     shoot = false;
                     turretAnimator.SetTrigger("Fire");

@@ -42,30 +42,28 @@ namespace Assets.Scripts.PlayerPkg.Gears
 
                 float angle = AngleUtils.GetAngle(playerBulletDirection, Vector2.up);
 
-                int c;
+                int angleOffset;
                 // Picks a 45-degree offset whose sign depends on which side of the gear the object
                 // enters, so the reflection turns the push away from the ship.
                 if (angle >= 0 && collider.transform.position.y > transform.position.y || angle <= 0 && collider.transform.position.y < transform.position.y)
                 {
-                    c = -45;
+                    angleOffset = -45;
                 }
                 else
                 {
-                    c = 45;
+                    angleOffset = 45;
                 }
 
-                float radianRotaion = c;
-
-                angle = angle + radianRotaion;
+                angle = angle + angleOffset;
 
                 // The mirror axis is the up vector rotated by the offset angle, normalised to
                 // 0-360 first.
-                Vector2 b = Quaternion.AngleAxis(AngleUtils.AngleTo360(angle), Vector3.forward) * Vector3.up;
+                Vector2 mirrorAxis = Quaternion.AngleAxis(AngleUtils.AngleTo360(angle), Vector3.forward) * Vector3.up;
 
-                Vector2 playerBulletDirection2 = Vector3.Reflect(playerBulletDirection, b);
+                Vector2 reflectedDirection = Vector3.Reflect(playerBulletDirection, mirrorAxis);
                 // Force scales with the object's mass so light and heavy objects get the same push
                 // in speed; this needs a Rigidbody2D on every tagged collider.
-                collider.GetComponent<Rigidbody2D>().AddForce(playerBulletDirection2 * 50 * collider.GetComponent<Rigidbody2D>().mass);
+                collider.GetComponent<Rigidbody2D>().AddForce(reflectedDirection * 50 * collider.GetComponent<Rigidbody2D>().mass);
                 SoundManager.Instance.PlayAudio(this.MissAudio);
 
                 // One animator serves every overlapping object; it is created only on the first
