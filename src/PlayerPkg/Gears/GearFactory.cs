@@ -89,7 +89,7 @@ namespace Assets.Scripts.PlayerPkg.Gears{
 
 		public AbstractGear GetGear(GearType type, byte itemID, bool isReadonly){
 			// 255 serves as the "no gear" id and returns null.
-			if (itemID < 255) {
+			if (itemID < byte.MaxValue) {
 				AbstractGear[] gears = GetGears (type, isReadonly);
 				if (itemID >= gears.Length) {
 					Debug.Log ("Tentou pegar um PowerUpItem com ID inexistente (" + itemID + ")");
