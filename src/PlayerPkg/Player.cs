@@ -136,7 +136,7 @@ namespace Assets.Scripts.PlayerPkg
                             shieldAnimator.SetTrigger("ShieldImpact");
                             // The animator gets the shield value after the hit, so 0 selects the
                             // empty-shield state.
-                            shieldAnimator.SetInteger("ShieldValue", (int)Shield.Shield.GetValue());
+                            shieldAnimator.SetInteger("ShieldValue", Shield.Shield.GetValue());
 
                             if (Shield.Shield.GetValue() == 0)
                             {
@@ -270,7 +270,7 @@ namespace Assets.Scripts.PlayerPkg
             Health.MaxHealth = new SafeSByte(GameManager.Instance.MainPlayerData.Health.GetValue());
             Shield.MaxShield = new SafeSByte(GameManager.Instance.MainPlayerData.Shield.GetValue());
             Shield.RegenRate = GameManager.Instance.MainPlayerData.ShieldRegen.GetValue();
-            Propellant.MaxPropelant = (byte)GameManager.Instance.MainPlayerData.Propellant.GetValue().GetValue();
+            Propellant.MaxPropelant = GameManager.Instance.MainPlayerData.Propellant.GetValue().GetValue();
             Propellant.RegenRate = GameManager.Instance.MainPlayerData.PropellantRegen.GetValue();
 
             // The shot cap is fixed at 5 and not read from saved data.

@@ -68,7 +68,7 @@ namespace Assets.Scripts.PlayerPkg
             int offset = 0;
 
             //Version 
-            offset = Write(save, offset, (ushort) CURRENT_VERSION);
+            offset = Write(save, offset, CURRENT_VERSION);
 
             //Time                     
             offset = Write(save, offset, DateTime.Now.ToBinary());

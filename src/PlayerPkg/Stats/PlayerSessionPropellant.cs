@@ -132,7 +132,7 @@ namespace Assets.Scripts.PlayerPkg.Stats
                             NotifyAllPropellantsFull();
                         }
                     }
-                    NotifyUpdatePropellant((int)(byte)normalChargePropellantList.IndexOf(propellant), propellant);
+                    NotifyUpdatePropellant((byte)normalChargePropellantList.IndexOf(propellant), propellant);
                 }
             }
 

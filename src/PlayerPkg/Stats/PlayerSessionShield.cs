@@ -250,11 +250,11 @@ namespace Assets.Scripts.PlayerPkg.Stats
                 waitForPropellants = wait;
                 if (wait)
                 {
-                    Player.Instance.Propellant.AddListener((IPlayerSessionPropellantListener)this);
+                    Player.Instance.Propellant.AddListener(this);
                 }
                 else
                 {
-                    Player.Instance.Propellant.RemoveListener((IPlayerSessionPropellantListener)this);
+                    Player.Instance.Propellant.RemoveListener(this);
                 }
             }
         }
