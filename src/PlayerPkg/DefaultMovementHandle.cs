@@ -99,9 +99,9 @@ namespace Assets.Scripts.PlayerPkg
 					startBreaking = true;
 				}
 				if (breakPercent < 100) {
-					// Brake share per frame is deltaTime*2, so braking cancels forceApplied over
-					// about half a second; the BREAK_PERCENT_PER_FRAME constant is not used here.
-					float breakPercentPerFrame = Time.deltaTime * 2;
+					// Brake share per frame is deltaTime*BREAK_PERCENT_PER_FRAME, so braking cancels
+					// forceApplied over about half a second.
+					float breakPercentPerFrame = Time.deltaTime * BREAK_PERCENT_PER_FRAME;
 					transformToMove.GetComponent<Rigidbody2D> ().AddForce (-(forceApplied * breakPercentPerFrame));
 					breakPercent += breakPercentPerFrame * 100;
 				}

@@ -359,12 +359,12 @@ namespace Assets.Scripts.PlayerPkg {
         private void AdjustBoundsOfPos(ref Vector2 pos) {
             Vector2 testPos = pos + (Vector2)transformToMove.position;
 
-            // Same 10-unit horizontal limit as MAX_DISTANCE in ProcessBounds, but here it clamps
+            // Same MAX_DISTANCE horizontal limit as in ProcessBounds, but here it clamps
             // the drag target before the move starts.
-            if (testPos.x < startPlayerScreenPos.x - 10f) {
-                pos.x = (startPlayerScreenPos.x - 10f) - transformToMove.position.x;
-            } else if (testPos.x > startPlayerScreenPos.x + 10f) {
-                pos.x = (startPlayerScreenPos.x + 10f) - transformToMove.position.x;
+            if (testPos.x < startPlayerScreenPos.x - MAX_DISTANCE) {
+                pos.x = (startPlayerScreenPos.x - MAX_DISTANCE) - transformToMove.position.x;
+            } else if (testPos.x > startPlayerScreenPos.x + MAX_DISTANCE) {
+                pos.x = (startPlayerScreenPos.x + MAX_DISTANCE) - transformToMove.position.x;
             }
 
             Vector2 poscam = playerCamera.cameraGO.WorldToScreenPoint(testPos);
