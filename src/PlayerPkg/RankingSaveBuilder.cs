@@ -57,8 +57,8 @@ namespace Assets.Scripts.PlayerPkg {
             uint longestDistance;
             byte equippedWeaponGear, equippedStatsGear, equippedPowerupGear;
             byte equippedSupplies;
-            byte healthCost;
-            byte shieldRechargeValue;
+            byte health;
+            byte shield;
             byte propellantCount;
             byte propellantRechargeSpeed;
             byte extraShieldRecharge;
@@ -67,8 +67,8 @@ namespace Assets.Scripts.PlayerPkg {
             currentPos = SaveBuilder.Read(save, currentPos, out equippedStatsGear);
             currentPos = SaveBuilder.Read(save, currentPos, out equippedPowerupGear);
             currentPos = SaveBuilder.Read(save, currentPos, out equippedSupplies);
-            currentPos = SaveBuilder.Read(save, currentPos, out healthCost);
-            currentPos = SaveBuilder.Read(save, currentPos, out shieldRechargeValue);
+            currentPos = SaveBuilder.Read(save, currentPos, out health);
+            currentPos = SaveBuilder.Read(save, currentPos, out shield);
             currentPos = SaveBuilder.Read(save, currentPos, out propellantCount);
             currentPos = SaveBuilder.Read(save, currentPos, out propellantRechargeSpeed);
             currentPos = SaveBuilder.Read(save, currentPos, out extraShieldRecharge);
@@ -82,8 +82,8 @@ namespace Assets.Scripts.PlayerPkg {
             data.EquippedGears[GearType.POWERUP] = equippedPowerupGear;
             data.EquippedSuppliesHighestDataPoints = SaveBuilder.ToBoolArray(equippedSupplies);
 
-            data.Health = new PlayerAttribute(healthCost);
-            data.Shield = new PlayerAttribute(shieldRechargeValue);
+            data.Health = new PlayerAttribute(health);
+            data.Shield = new PlayerAttribute(shield);
             data.Propellant = new PlayerAttribute(propellantCount);
             data.PropellantRegen = new PlayerAttribute(propellantRechargeSpeed);
             data.ShieldRegen = new PlayerAttribute(extraShieldRecharge);

@@ -40,9 +40,9 @@ namespace Assets.Scripts.PlayerPkg
                 throw new ArgumentNullException("alg");
             using (MemoryStream ms = new MemoryStream())
             {
-                using (ICryptoTransform enc = alg.CreateDecryptor())
+                using (ICryptoTransform dec = alg.CreateDecryptor())
                 {
-                    using (CryptoStream stream = new CryptoStream(ms, enc, CryptoStreamMode.Write))
+                    using (CryptoStream stream = new CryptoStream(ms, dec, CryptoStreamMode.Write))
                     {
                         stream.Write(message, 0, message.Length);
                         stream.FlushFinalBlock();
@@ -305,13 +305,13 @@ namespace Assets.Scripts.PlayerPkg
             offset += 15 - NicknameLength;
             if (version >= 2)
             {
-                byte var;
-                offset = Read(save, offset, out var);
-                HasMadeTutorial = Convert.ToBoolean(var);
+                byte tutorialFlag;
+                offset = Read(save, offset, out tutorialFlag);
+                HasMadeTutorial = Convert.ToBoolean(tutorialFlag);
                 if (version >= 3)
                 {
-                    offset = Read(save, offset, out var);
-                    HasMadeTutorialJourney = Convert.ToBoolean(var);
+                    offset = Read(save, offset, out tutorialFlag);
+                    HasMadeTutorialJourney = Convert.ToBoolean(tutorialFlag);
                 }
                 else
                 {
