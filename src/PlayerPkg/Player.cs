@@ -65,7 +65,7 @@ namespace Assets.Scripts.PlayerPkg
                 GetComponent<MovimentableObject>().IsAcceptingForces = !value;
                 GetComponent<Collider2D>().isTrigger = value;
                 // The tag is switched too, so hazards can tell an invincible ship apart by tag.
-                gameObject.tag = value ? gameObject.tag = "MainPlayerInvincible" : "MainPlayer";
+                gameObject.tag = value ? "MainPlayerInvincible" : "MainPlayer";
             }
             // Reads back the trigger flag, so anything else toggling isTrigger changes this value
             // as well.
