@@ -14,9 +14,9 @@ public static class Program
 		string line;
 		while (!Host.Quitted && (line = Console.ReadLine()) != null)
 		{
-			string[] a = line.Trim().Split(' ', 2);
-			string rest = a.Length > 1 ? a[1].Trim() : "";
-			switch (a[0])
+			string[] parts = line.Trim().Split(' ', 2);
+			string rest = parts.Length > 1 ? parts[1].Trim() : "";
+			switch (parts[0])
 			{
 				case "tap":
 					Host.Tap(Point(rest, 0));
@@ -35,8 +35,8 @@ public static class Program
 						Console.WriteLine("nothing to click: " + rest);
 					break;
 				case "set":
-					string[] s = rest.Split(' ', 2);
-					if (s.Length < 2 || !Host.Set(s[0], s[1]))
+					string[] nameAndValue = rest.Split(' ', 2);
+					if (nameAndValue.Length < 2 || !Host.Set(nameAndValue[0], nameAndValue[1]))
 						Console.WriteLine("nothing to set: " + rest);
 					break;
 				case "wait":
@@ -60,14 +60,14 @@ public static class Program
 
 	private static Vector2 Point(string args, int first)
 	{
-		string[] n = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		return new Vector2(float.Parse(n[first], CultureInfo.InvariantCulture), float.Parse(n[first + 1], CultureInfo.InvariantCulture));
+		string[] numbers = args.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		return new Vector2(float.Parse(numbers[first], CultureInfo.InvariantCulture), float.Parse(numbers[first + 1], CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>Runs the frames of that much game time, leaving the cloud's worker threads time to answer.</summary>
 	private static void Run(float seconds)
 	{
-		for (float t = 0; t < seconds && !Host.Quitted; t += 0.02f)
+		for (float t = 0; t < seconds && !Host.Quitted; t += Engine.FrameTime)
 		{
 			Host.RunFrames(1);
 			Thread.Sleep(1);
