@@ -226,14 +226,14 @@ namespace UnityEngine
 					co.stack.Pop();
 					continue;
 				}
-				object y = top.Current;
-				if (y is IEnumerator nested)
+				object yielded = top.Current;
+				if (yielded is IEnumerator nested)
 				{
 					co.stack.Push(nested);
 					continue;
 				}
-				co.wait = y;
-				co.waitStart = y is WaitForSecondsRealtime ? Time.realtimeSinceStartup : Time.time;
+				co.wait = yielded;
+				co.waitStart = yielded is WaitForSecondsRealtime ? Time.realtimeSinceStartup : Time.time;
 				return;
 			}
 		}
@@ -249,17 +249,17 @@ namespace UnityEngine
 					coroutines.Remove(co);
 					continue;
 				}
-				object w = co.wait;
+				object wait = co.wait;
 				bool ready;
-				if (w is WaitForEndOfFrame)
+				if (wait is WaitForEndOfFrame)
 					ready = endOfFrame;
 				else if (endOfFrame)
 					ready = false;
-				else if (w is WaitForSeconds s)
+				else if (wait is WaitForSeconds s)
 					ready = Time.time - co.waitStart >= s.seconds - 1e-4f;
-				else if (w is WaitForSecondsRealtime r)
+				else if (wait is WaitForSecondsRealtime r)
 					ready = Time.realtimeSinceStartup - co.waitStart >= r.seconds - 1e-4f;
-				else if (w is Coroutine other)
+				else if (wait is Coroutine other)
 					ready = other.done;
 				else
 					ready = co.startFrame != frameCount;
@@ -446,14 +446,14 @@ namespace UnityEngine
 			{
 				if (c.destroyed)
 					continue;
-				Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
-				copy.Attach(cc);
-				map[c] = cc;
+				Component componentCopy = (Component)Activator.CreateInstance(c.GetType(), true);
+				copy.Attach(componentCopy);
+				map[c] = componentCopy;
 			}
 			foreach (Transform child in source.transform.children)
 			{
-				GameObject cc = CloneTree(child.gameObject, map);
-				cc.transform.SetParent(copy.transform, false);
+				GameObject childCopy = CloneTree(child.gameObject, map);
+				childCopy.transform.SetParent(copy.transform, false);
 			}
 			foreach (Component c in copy.components.Skip(1))
 				Wake(c);
@@ -492,22 +492,22 @@ namespace UnityEngine
 			}
 			if (value is Array array)
 			{
-				Array a = (Array)array.Clone();
-				for (int i = 0; i < a.Length; i++)
+				Array arrayCopy = (Array)array.Clone();
+				for (int i = 0; i < arrayCopy.Length; i++)
 				{
-					object element = a.GetValue(i);
-					if (element != null && TryCopyValue(element, element.GetType(), map, out object ec))
-						a.SetValue(ec, i);
+					object element = arrayCopy.GetValue(i);
+					if (element != null && TryCopyValue(element, element.GetType(), map, out object elementCopy))
+						arrayCopy.SetValue(elementCopy, i);
 				}
-				copy = a;
+				copy = arrayCopy;
 				return true;
 			}
 			if (value is IList list && type.IsGenericType)
 			{
-				IList l = (IList)Activator.CreateInstance(type);
+				IList listCopy = (IList)Activator.CreateInstance(type);
 				foreach (object element in list)
-					l.Add(element != null && TryCopyValue(element, element.GetType(), map, out object ec) ? ec : element);
-				copy = l;
+					listCopy.Add(element != null && TryCopyValue(element, element.GetType(), map, out object elementCopy) ? elementCopy : element);
+				copy = listCopy;
 				return true;
 			}
 			if (value is Events.UnityEventBase e)
