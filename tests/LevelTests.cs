@@ -69,8 +69,8 @@ namespace Game.Tests
 			Play(data =>
 			{
 				data.Health.Increment();
-				data.EquippedGears[GearType.WEAPON] = 0;
-				data.EquippedGears[GearType.STATS] = 3;
+				data.EquippedGears[GearType.WEAPON] = GearFactory.ARMAMENT_GEAR;
+				data.EquippedGears[GearType.STATS] = GearFactory.SHIELD_OPTIMIZER_GEAR;
 				data.EquippedSupplies[(int)SupplyType.EXTRA_SHIELD] = true;
 			});
 
@@ -90,7 +90,7 @@ namespace Game.Tests
 			Host.Click("PauseButton");
 
 			Assert.True(Distance > 10f);
-			Assert.Contains(((uint)(Distance * 0.1f)).ToString(), Host.Texts());
+			Assert.Contains(((uint)(Distance * PlayerSessionDataPoints.DATAPOINTS_PER_UNIT)).ToString(), Host.Texts());
 			Assert.Contains(((int)Distance).ToString(), Host.Texts());
 		}
 
@@ -155,7 +155,7 @@ namespace Game.Tests
 				Assert.Equal(LevelState.RUNNING, Level.State);
 				Assert.Equal(1f, Time.timeScale);
 
-				// The new run's track plays to its end (90 s): the first run's timer no longer cuts it short.
+				// The new run's track plays to its end (90 s).
 				int tracks = Host.Log.Count(line => line.StartsWith("Background music playing now"));
 				Host.RunSeconds(88f);
 				Assert.Equal(tracks, Host.Log.Count(line => line.StartsWith("Background music playing now")));
@@ -210,7 +210,7 @@ namespace Game.Tests
 		{
 			for (int i = 0; i < 60 && Level.State != LevelState.SHOWING_EVENT; i++)
 				Host.RunSeconds(1f);
-			Assert.True(Distance >= 250f);
+			Assert.True(Distance >= Level.EventDistance);
 			return EventManager.Instance.events.Single(e => Shows(e.title));
 		}
 
@@ -221,7 +221,7 @@ namespace Game.Tests
 			Assets.Scripts.Environment.Event shown = NextEvent();
 			sbyte[] effects = (sbyte[])shown.optionB.effects.Clone();
 			int[] before = { Ship.Health.MaxHealth.GetValue(), Ship.Shield.MaxShield.GetValue(), Ship.Propellant.MaxPropelant, Ship.Shots.MaxShots.GetValue() };
-			uint collected = Ship.DataPoints.DataPoints.GetValue() - (uint)(Distance * 0.1f);
+			uint collected = Ship.DataPoints.DataPoints.GetValue() - (uint)(Distance * PlayerSessionDataPoints.DATAPOINTS_PER_UNIT);
 
 			Host.RunSeconds(2.5f);
 			Host.Click("OptionB");
@@ -232,7 +232,7 @@ namespace Game.Tests
 			Assert.Equal(1, Ship.EventsCompleted);
 			int[] after = { Ship.Health.MaxHealth.GetValue(), Ship.Shield.MaxShield.GetValue(), Ship.Propellant.MaxPropelant, Ship.Shots.MaxShots.GetValue() };
 			Assert.Equal(before.Select((value, i) => value + effects[i]), after);
-			Assert.Equal(collected + (uint)effects[4], Ship.DataPoints.DataPoints.GetValue() - (uint)(Distance * 0.1f));
+			Assert.Equal(collected + (uint)effects[4], Ship.DataPoints.DataPoints.GetValue() - (uint)(Distance * PlayerSessionDataPoints.DATAPOINTS_PER_UNIT));
 		}
 
 		[Fact]
