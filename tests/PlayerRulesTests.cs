@@ -39,8 +39,8 @@ namespace Game.Tests
 			Assert.Equal(2, loaded.Propellant.GetValue().GetValue());
 			Assert.Equal(new byte[] { 0, 2 }, loaded.OwnedGears[GearType.WEAPON]);
 			Assert.Equal(2, loaded.EquippedGears[GearType.WEAPON]);
-			Assert.Equal(255, loaded.EquippedGears[GearType.STATS]);
-			Assert.True(loaded.EquippedSupplies[4]);
+			Assert.Equal(byte.MaxValue, loaded.EquippedGears[GearType.STATS]);
+			Assert.True(loaded.EquippedSupplies[(int)Assets.Scripts.PlayerPkg.Supplies.SupplyType.CONTINUE]);
 			Assert.True(loaded.HasMadeTutorial);
 		}
 

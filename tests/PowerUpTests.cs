@@ -16,9 +16,6 @@ namespace Game.Tests
 	/// <summary>Power-ups and data points picked up by the ship in a run, with and without the gears that change them.</summary>
 	public class PowerUpTests : TestBase
 	{
-		// Power-up gear ids, in GearFactory's order.
-		private const byte DATA_CIENTIST = 1, NEODYMIUM_MAGNET = 2, OVERLOAD_PROPELLANT = 3, REACTIVE_SHIELD = 4, SPARE_PROPELLANT = 5;
-
 		public PowerUpTests()
 		{
 			// The power-up variants and the multiplier are static: each run of a test starts with them normal.
@@ -76,7 +73,7 @@ namespace Game.Tests
 			Assert.Equal(2, Ship.Shield.Shield.GetValue());
 			Assert.False(normal);
 
-			Play(REACTIVE_SHIELD);
+			Play(GearFactory.REACTIVE_SHIELD_POWERUP_GEAR);
 			Ship.Shield.Shield = new SafeSByte(0);
 			Ship.Shots.Quantity = new SafeSByte(2);
 			GameObject reactive = Collect("ShieldChargePowerUp");
@@ -97,14 +94,14 @@ namespace Game.Tests
 			Collect("PropellantChargePowerUp");
 			Assert.True(propellant.IsAllFull());
 
-			Play(SPARE_PROPELLANT);
+			Play(GearFactory.SPARE_PROPELLANT_POWERUP_GEAR);
 			propellant = Ship.Propellant;
 			Collect("PropellantChargePowerUp");
 			for (int i = 0; i < propellant.MaxPropelant; i++)
 				propellant.UsePropellant(propellant.GetPropellant(), 100f);
 			Assert.True(propellant.GetPropellant().UniqueCharge);
 
-			Play(OVERLOAD_PROPELLANT);
+			Play(GearFactory.OVERLOAD_PROPELLANT_POWERUP_GEAR);
 			propellant = Ship.Propellant;
 			Collect("PropellantChargePowerUp");
 			propellant.UsePropellant(propellant.GetPropellant(), 100f);
@@ -125,7 +122,7 @@ namespace Game.Tests
 			Assert.Equal(points + 30, Points);
 			Assert.Equal(1, Timers);
 
-			Play(DATA_CIENTIST);
+			Play(GearFactory.DATA_CIENTIST_POWERUP_GEAR);
 			points = Points;
 			Collect("DataPointMultiplierPowerUp");
 			Collect("DataPoint");
@@ -161,7 +158,7 @@ namespace Game.Tests
 			Assert.True(far);
 			Assert.Equal(points + 10, Points);
 
-			Play(NEODYMIUM_MAGNET);
+			Play(GearFactory.NEODYMIUM_MAGNET_POWERUP_GEAR);
 			Collect("DataPointAttractorPowerUp");
 			far = Spawn("DataPoint", 8f);
 			Host.RunFrames(10);
@@ -171,7 +168,7 @@ namespace Game.Tests
 		[Fact]
 		public void WhenAPowerUpTimeIsOverPlayIsNormalAgain()
 		{
-			Play(OVERLOAD_PROPELLANT);
+			Play(GearFactory.OVERLOAD_PROPELLANT_POWERUP_GEAR);
 			Collect("PropellantChargePowerUp");
 			Collect("DataPointMultiplierPowerUp");
 			Collect("DataPointAttractorPowerUp");

@@ -6,6 +6,7 @@ using Assets.Scripts.Environment.Map.Chunks;
 using Assets.Scripts.Environment.Map.PowerUps;
 using Assets.Scripts.PlayerPkg;
 using Assets.Scripts.PlayerPkg.Gears;
+using Assets.Scripts.PlayerPkg.Stats;
 using Assets.Scripts.PlayerPkg.Supplies;
 using Assets.Scripts.Utils;
 using Scenes;
@@ -255,7 +256,7 @@ namespace Game.Tests
 				data.DataPointManager.SetValue(new Assets.Scripts.Security.SafeUInt(1000));
 			});
 
-			float distancePoints = ship.GetComponent<PlayerMovement>().TraveledDistance.GetValue() * 0.1f;
+			float distancePoints = ship.GetComponent<PlayerMovement>().TraveledDistance.GetValue() * PlayerSessionDataPoints.DATAPOINTS_PER_UNIT;
 			Assert.InRange(ship.DataPoints.DataPoints.GetValue() - distancePoints, 99f, 101f);
 			Assert.Equal(0u, GameManager.Instance.MainPlayerData.DataPointManager.Coins.GetValue());
 		}
