@@ -164,8 +164,8 @@ namespace Game.Tests
 			var shown = new PlayerData();
 			RankingSaveBuilder.Read(shown, profile.Data);
 			Assert.Equal(1234u, shown.LongerDistance.GetValue());
-			AlroniaUser friend = Await<AlroniaUser>(back => Cloud.GetDatabase().LoadProfileByFacebook("1001", (user, error) => back(user)));
-			Assert.Equal(identity, friend.User);
+			AlroniaUser byFacebook = Await<AlroniaUser>(back => Cloud.GetDatabase().LoadProfileByFacebook("1001", (user, error) => back(user)));
+			Assert.Equal(identity, byFacebook.User);
 		}
 
 		[Fact]
